@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Popup_Notice : MonoBehaviour {
+    public Text noticeText;
+    public GameObject loadingText;
+    public Toggle noticeSkipButton;
+    public ScrollRect scroll;
+
+    noticeInfo info;
+
+    public void OnClickClose()
+    {
+        GameObject SEPlayer = GameObject.Find ("SEPlayer");
+        if(SEPlayer != null)
+            SEPlayer.GetComponent<SEPlayer> ().play (1); // play sound
+
+        // Destroyed only after the close animation ends, through the Off callback.
+        GetComponent<PopupEffAni> ().Off (() => {
+            Destroy(gameObject);
+        });
+    }
+    public void OnDontShowClick(bool dontshow)
+    {
+
+        // One key per notice index; it stores only the day of the month.
+        string key = "NoticeSkip" + info.index;
+        if (dontshow)
+        {
+            PlayerPrefs.SetInt(key, System.DateTime.Today.Day);
+            PlayerPrefs.Save();
+        }
+        else
+        {
+            PlayerPrefs.DeleteKey(key);
+            PlayerPrefs.Save();
+        }
+    }
+    public void Bind(noticeInfo info)
+    {
+        this.info = info;
+        startShow();
+    }
+
+    public void startShow()
+    {
+        noticeSkipButton.isOn = false;
+        // Without a text field the loading text stays visible.
+        if(noticeText == null)
+        {
+            return;
+        }
+        noticeText.text = info.notice;
+        float height = UTIL.GetTextHeight(noticeText);
+        // Grows the box only for taller text, then scrolls to the top (1 is top).
+        if(height > noticeText.gameObject.GetComponent<RectTransform>().rect.height)
+        {
+            noticeText.rectTransform.sizeDelta = new Vector2(noticeText.rectTransform.sizeDelta.x, height);
+            scroll.verticalNormalizedPosition = 1f;
+        }
+        loadingText.SetActive(false);
+    }
+}
