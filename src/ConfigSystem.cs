@@ -204,6 +204,26 @@ public class Breakdown
     }
 }
 
+// # EDIT INFO
+public class ChangeUserInfo
+{
+    public ChangeUserInfo()
+    {
+    }
+
+    public string update_info { get; set; }
+
+    public string user_id { get; set; }
+
+    public string now_password { get; set; }
+
+    public string new_password { get; set; }
+
+    public string b_info { get; set; }
+
+    public string hp_num { get; set; }
+}
+
 // # SCROLL NOTICE
 public class ScrollNoticeInfo
 {
