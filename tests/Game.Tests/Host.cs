@@ -1,0 +1,47 @@
+extern alias server;
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Starts the game's server stand-in on a loopback port, points the client's requests at it
+    // and gives every test a fresh engine, settings and language table.
+    public class Host : IDisposable
+    {
+        WebApplication m_server;
+
+        public Host(params string[] settings)
+        {
+            m_server = server::GameServer.Build(new[] { "--urls", "http://127.0.0.1:0" }.Concat(settings).ToArray());
+            m_server.StartAsync().Wait();
+            HttpClient.DefaultProxy = new WebProxy(m_server.Urls.First());
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            PREF.SetLanguage(CountryLanguage.English);
+            USER.MyInfo.Init();
+            PREF.Init();
+            Lang.Instance.ReadTable();
+        }
+
+        // Runs frames until the request's answer arrives.
+        public static (bool, string) Request(Action<WebProtocolManager.ResultDelegate> send)
+        {
+            (bool, string)? answer = null;
+            send((success, text) => answer = (success, text));
+            Assert.True(Engine.RunUntil(() => answer != null, 10), "no answer");
+            return answer.Value;
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            m_server.StopAsync().Wait();
+            PlayerPrefs.DeleteAll();
+        }
+    }
+}
