@@ -63,6 +63,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject clone = source.CloneTree(null, map);
+            clone.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is MonoBehaviour)
@@ -175,6 +176,17 @@ namespace UnityEngine
                     return c as T;
             }
             return null;
+        }
+
+        public T[] GetComponents<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in m_components)
+            {
+                if (c is T && !c.m_destroyed)
+                    found.Add(c as T);
+            }
+            return found.ToArray();
         }
 
         public T GetComponentInChildren<T>() where T : Object

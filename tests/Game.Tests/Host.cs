@@ -5,6 +5,8 @@ using System.Net;
 using System.Net.Http;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace Game.Tests
@@ -26,6 +28,28 @@ namespace Game.Tests
             USER.MyInfo.Init();
             PREF.Init();
             Lang.Instance.ReadTable();
+        }
+
+        // Loads the title screen as the start does and waits for the version check to pass.
+        public static void Title()
+        {
+            Scenes.Register();
+            Engine.LoadNow("Title");
+            Assert.True(Engine.RunUntil(() => Program.Find("UpdateManager") != null && Program.Find("Panel_VersionCheck") == null, 10), "version check");
+        }
+
+        public static LobbyManager Lobby()
+        {
+            Title();
+            Program.Command("TitleManager Login");
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<LobbyManager>() != null, 10), "lobby");
+            Engine.Run(0.8f);
+            return Object.FindObjectOfType<LobbyManager>();
+        }
+
+        public static Text Text(string name)
+        {
+            return Program.Find(name).GetComponent<Text>();
         }
 
         // Runs frames until the request's answer arrives.
