@@ -10,6 +10,7 @@ public static class Scenes
     {
         Engine.RegisterScene("Title", Title);
         Engine.RegisterScene("Lobby", Lobby);
+        Engine.RegisterScene("Ingame", Ingame);
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true)
@@ -150,5 +151,111 @@ public static class Scenes
         Text ticker = Label("UI_TextScroll", range);
         ticker.fontSize = 20;
         ticker.gameObject.AddComponent<UI_TextScroll>().scrollRange = range.transform as RectTransform;
+    }
+
+    static Panel_Ingame_Tutorial Tutorial(GameObject canvas)
+    {
+        Panel_Ingame_Tutorial tutorial = Make<Panel_Ingame_Tutorial>("Panel_Tutorial", canvas, false);
+        tutorial.m_pages = new GameObject[3];
+        for (int i = 0; i < tutorial.m_pages.Length; i++)
+            tutorial.m_pages[i] = Make("Tutorial_Page" + (i + 1), tutorial.gameObject, false);
+        return tutorial;
+    }
+
+    static T Button<T>(string name, GameObject parent) where T : Component, new()
+    {
+        GameObject go = Make(name, parent);
+        go.AddComponent<Image>();
+        go.AddComponent<Button>();
+        return go.AddComponent<T>();
+    }
+
+    static Record_OddEven Marker(string name, GameObject parent)
+    {
+        Record_OddEven marker = Make<Record_OddEven>(name, parent, false);
+        marker.left3 = Make("Left3", marker.gameObject, false);
+        marker.left4 = Make("Left4", marker.gameObject, false);
+        marker.right3 = Make("Right3", marker.gameObject, false);
+        marker.right4 = Make("Right4", marker.gameObject, false);
+        return marker;
+    }
+
+    // A ladder of rungs that each grow across in a quarter of a second.
+    static LineGroup Ladder(string name, GameObject parent, int lines)
+    {
+        LineGroup group = Make<LineGroup>(name, parent);
+        group.m_LineArray = new LineAnimation[lines];
+        for (int i = 0; i < lines; i++)
+        {
+            LineAnimation line = Make<LineAnimation>("Line" + i, group.gameObject);
+            (line.transform as RectTransform).sizeDelta = new Vector2(250, 10);
+            line.m_initScale = new Vector3(0, 1, 1);
+            line.m_speed = new Vector2(2, 0);
+            group.m_LineArray[i] = line;
+        }
+        return group;
+    }
+
+    static void Ingame()
+    {
+        IngameManager manager = Make<IngameManager>("IngameManager");
+        GameObject canvas = Common(manager);
+        manager.m_tutorial = Tutorial(canvas);
+
+        PlayManager play = Make<PlayManager>("PlayManager");
+        play.manager = manager;
+        play.m_Curtain = Make("Curtain", canvas);
+        play.left3 = Ladder("Ladder_Left3", canvas, 3);
+        play.left4 = Ladder("Ladder_Left4", canvas, 4);
+        play.right3 = Ladder("Ladder_Right3", canvas, 3);
+        play.right4 = Ladder("Ladder_Right4", canvas, 4);
+        play.m_panelResult = Make("Panel_Result", canvas, false);
+        play.m_textResult = Label("Text_Result", play.m_panelResult);
+        play.WinEff = Make("WinEff", canvas, false);
+        play.LoseEff = Make("LoseEff", canvas, false);
+        play.m_btnBatting = Make<Button>("Button_Batting", canvas);
+        play.m_textBtnBat = Label("Text_BtnBat", play.m_btnBatting.gameObject);
+        play.m_btnOdd = Button<OddEvenButton>("Button_Odd", canvas);
+        play.m_btnEven = Button<OddEvenButton>("Button_Even", canvas);
+        play.m_oddBat = Make("OddBat", canvas, false);
+        play.m_evenBat = Make("EvenBat", canvas, false);
+        play.m_textUserMoney = Label("Text_UserMoney", canvas);
+        play.m_panelBetMoney = Make("Panel_BetMoney", canvas);
+        play.m_inputMoney = Make<InputField>("Input_Money", play.m_panelBetMoney);
+        play.batText1 = Label("Text_Bat1", play.m_panelBetMoney, "500");
+        play.batText2 = Label("Text_Bat2", canvas, "500");
+        play.m_textAlertMessage = Label("Text_Alert", canvas, "Betting is closed for this round.");
+
+        play.m_timer = Make<LadderTimer>("LadderTimer", canvas);
+        play.m_timer.m_timerCircleFill = Make<Image>("Image_TimerFill", play.m_timer.gameObject);
+        play.m_timer.m_TimerText = Label("Text_Timer", play.m_timer.gameObject);
+        play.m_timer.m_textTurnCount = Label("Text_TurnCount", play.m_timer.gameObject);
+
+        play.m_situation = Make<Panel_Ingame_Situation>("Panel_Situation", canvas);
+        play.m_situation.m_sliderOdd = Make<Slider>("Slider_Odd", play.m_situation.gameObject);
+        play.m_situation.m_sliderEven = Make<Slider>("Slider_Even", play.m_situation.gameObject);
+        play.m_situation.text_turn = Label("Text_Turn", play.m_situation.gameObject);
+        play.m_situation.debug_batEven = Label("Text_DebugEven", play.m_situation.gameObject);
+
+        GameObject item = Make("ListItem_Record");
+        ListItem_Record record = item.AddComponent<ListItem_Record>();
+        record.m_date = Label("Record_Date", item);
+        record.m_batSituation = Make<Slider>("Record_Slider", item);
+        record.m_odd = Marker("Record_Odd", item);
+        record.m_even = Marker("Record_Even", item);
+        Engine.MakePrefab(item);
+
+        Panel_Ingame_Record panel = Make<Panel_Ingame_Record>("Panel_Record", canvas);
+        (panel.transform as RectTransform).sizeDelta = new Vector2(720, 480);
+        panel.manager = manager;
+        panel.ListItem_record = item;
+        GameObject scroll = Make("Record_Scroll", panel.gameObject);
+        scroll.AddComponent<ScrollRect>().verticalNormalizedPosition = 1;
+        panel.m_container = Make("Record_Container", scroll).transform as RectTransform;
+        panel.text_finalOdd = Label("Text_FinalOdd", panel.gameObject);
+        panel.text_finalEven = Label("Text_FinalEven", panel.gameObject);
+        panel.m_textDateRound = Label("Text_DateRound", panel.gameObject);
+        panel.m_buttonX = Make("Button_X", panel.gameObject, false);
+        play.m_panel_record = panel;
     }
 }

@@ -364,6 +364,11 @@ public class PlayManager : MonoBehaviour
 	
 	public void SetBattingMoney (int bat)
 	{
+		m_batting_money = bat;
+
+		m_inputMoney.text = m_batting_money.ToString ();
+		batText1.text = string.Format("{0:N0}", m_batting_money);
+		batText2.text = string.Format("{0:N0}", m_batting_money);
 	}
 
 	public void InputBettingMoney ()

@@ -26,6 +26,9 @@ namespace Game.Tests
             PlayerPrefs.DeleteAll();
             PREF.SetLanguage(CountryLanguage.English);
             USER.MyInfo.Init();
+            SERVERDATA.Record.Init();
+            SERVERDATA.RacingRecord.Init();
+            SERVERDATA.ScrollNotice.list.Clear();
             PREF.Init();
             Lang.Instance.ReadTable();
         }
