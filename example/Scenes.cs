@@ -11,6 +11,7 @@ public static class Scenes
         Engine.RegisterScene("Title", Title);
         Engine.RegisterScene("Lobby", Lobby);
         Engine.RegisterScene("Ingame", Ingame);
+        Engine.RegisterScene("lottery", Lottery);
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true)
@@ -257,5 +258,73 @@ public static class Scenes
         panel.m_textDateRound = Label("Text_DateRound", panel.gameObject);
         panel.m_buttonX = Make("Button_X", panel.gameObject, false);
         play.m_panel_record = panel;
+    }
+
+    static void Lottery()
+    {
+        LottoryManager manager = Make<LottoryManager>("LottoryManager");
+        GameObject canvas = Common(manager);
+        manager.m_tutorial = Tutorial(canvas);
+        manager.m_userName = Label("Text_UserName", canvas);
+        manager.m_userMoney = Label("Text_UserMoney", canvas);
+
+        LotteryPlayManager play = Make<LotteryPlayManager>("LotteryPlayManager");
+        play.manager = manager;
+        play.textSetindex = Label("Text_SetIndex", canvas);
+        play.textValue = Label("Text_Value", canvas);
+        play.textStatus = Label("Text_Status", canvas);
+        play.textCurrentValue = Label("Text_CurrentValue", canvas);
+        play.m_timer = Make<LotteryTimer>("LotteryTimer", canvas);
+        play.m_timer.m_TimerText = Label("Text_LotteryTimer", play.m_timer.gameObject);
+        play.PanelList = Make("Panel_List", canvas);
+        play.PanelBetting = Make("Panel_Betting", canvas, false);
+        play.m_btnBetting = Make<Button>("Button_GoBetting", play.PanelList);
+
+        GameObject row = Make("Listitem_LotteryBettingFinish");
+        Listitem_LotteryBettingFinish finish = row.AddComponent<Listitem_LotteryBettingFinish>();
+        finish.m_date = Label("Bet_Date", row);
+        finish.m_number = Label("Bet_Number", row);
+        finish.m_money = Label("Bet_Money", row);
+        finish.m_status = Label("Bet_Status", row);
+        Engine.MakePrefab(row);
+        play.m_bettingList = Make<LotteryBettingList>("LotteryBettingList", play.PanelList);
+        play.m_bettingList.manager = manager;
+        play.m_bettingList.playmanager = play;
+        play.m_bettingList.m_listitem = row;
+        play.m_bettingList.m_container = Make("BettingList_Container", play.m_bettingList.gameObject).transform as RectTransform;
+
+        GameObject previous = Make("PreviousNumber");
+        previous.AddComponent<Text>();
+        Engine.MakePrefab(previous);
+        PreviousNumberList numbers = Make<PreviousNumberList>("PreviousNumberList", play.PanelList);
+        numbers.manager = manager;
+        numbers.listItem = previous;
+        numbers.m_container = Make("PreviousNumber_Container", numbers.gameObject).transform as RectTransform;
+
+        GameObject pick = Make("ListItem_LotteryNum");
+        pick.AddComponent<ListItem_LotteryNum>().m_Num = Label("LotteryNum", pick);
+        Engine.MakePrefab(pick);
+        play.m_already = Make<AlreadyNumbers>("AlreadyNumbers", play.PanelBetting);
+        play.m_already.listItem = pick;
+        play.m_already.scroll = play.m_already.gameObject.AddComponent<ScrollRect>();
+        play.m_already.m_container = Make("AlreadyNumbers_Container", play.m_already.gameObject).transform as RectTransform;
+
+        NumberPad pad = Make<NumberPad>("NumberPad", play.PanelBetting);
+        pad.already = play.m_already;
+        pad.m_imageInput = Make("Image_Input", pad.gameObject, false);
+        pad.m_textNumber = Label("Text_PadNumber", pad.gameObject);
+        pad.m_textEachMoney = Label("Text_EachMoney", pad.gameObject);
+        pad.m_textSumMoney = Label("Text_SumMoney", pad.gameObject);
+        pad.m_textAdd = Label("Text_Add", pad.gameObject);
+        GameObject stake = Make("Popup_Betting", pad.gameObject, false);
+        pad.popup_betting = Popup(stake);
+        pad.m_textEachMoney2 = Label("Text_EachMoney2", stake);
+        pad.m_textSumMoney2 = Label("Text_SumMoney2", stake);
+        play.m_pad = pad;
+
+        GameObject gather = Make("Popup_NumberGather", canvas, false);
+        Popup(gather);
+        manager.m_gather = gather.AddComponent<NumberGather>();
+        manager.m_gather.already = play.m_already;
     }
 }

@@ -134,14 +134,14 @@ public class NumberPad : MonoBehaviour
             if (BettingMoney > BAT_MONEY_MAX)
             {
                 FindObjectOfType<MySceneManager>().ErrorPopup(
-                    string.Format(Lang.Instance.getValue("MinNum"), BAT_MONEY_MIN));
+                    string.Format(Lang.Instance.getValue("MaxNum"), BAT_MONEY_MAX));
                 BettingMoney = BAT_MONEY_MAX;
                 return;
             }
             if (BettingMoney < BAT_MONEY_MIN)
             {
                 FindObjectOfType<MySceneManager>().ErrorPopup(
-                    string.Format(Lang.Instance.getValue("MaxNum"), BAT_MONEY_MAX));
+                    string.Format(Lang.Instance.getValue("MinNum"), BAT_MONEY_MIN));
                 BettingMoney = BAT_MONEY_MIN;
                 return;
             }
