@@ -113,7 +113,7 @@ public static class Program
         return false;
     }
 
-    // Each active text as "object: text", then the active panels and popups.
+    // Each active text as "object: text" (an input field's in brackets), then the active panels and popups.
     public static string Show()
     {
         List<string> lines = new List<string>();
@@ -125,6 +125,9 @@ public static class Program
             Text text = go.GetComponent<Text>();
             if (text != null && text.text.Length > 0)
                 lines.Add(go.name + ": " + text.text);
+            InputField input = go.GetComponent<InputField>();
+            if (input != null)
+                lines.Add(go.name + ": [" + input.text + "]");
             if (text == null && (go.name.Contains("Panel") || go.name.Contains("Popup")))
                 panels.Add(go.name);
         }

@@ -1,5 +1,6 @@
 // The engine's part of each scene: just the objects that the scene's scripts look up or bind, with
 // their fields set as the scene would set them. No art: images and clips are blank.
+using System.Linq;
 using Helper;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,7 @@ public static class Scenes
         Engine.RegisterScene("Lobby", Lobby);
         Engine.RegisterScene("Ingame", Ingame);
         Engine.RegisterScene("lottery", Lottery);
+        Engine.RegisterScene("Racing", Racing);
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true)
@@ -326,5 +328,38 @@ public static class Scenes
         Popup(gather);
         manager.m_gather = gather.AddComponent<NumberGather>();
         manager.m_gather.already = play.m_already;
+    }
+
+    static void Racing()
+    {
+        RacingManager manager = Make<RacingManager>("RacingManager");
+        GameObject canvas = Common(manager);
+        manager.m_tutorial = Tutorial(canvas);
+
+        RacingPlayManager play = Make<RacingPlayManager>("RacingPlayManager");
+        play.manager = manager;
+        play.m_animals = new CharacterBetting[3];
+        for (int i = 0; i < play.m_animals.Length; i++)
+        {
+            CharacterBetting animal = Make<CharacterBetting>("Animal" + i, canvas);
+            animal.manager = manager;
+            animal.playmanager = play;
+            animal.order = i;
+            animal.m_money = Make<InputField>("Input_Money" + i, animal.gameObject);
+            animal.m_btnBetting = Make<Button>("Button_Bet" + i, animal.gameObject);
+            animal.m_btnPlus = Make<Button>("Button_Plus" + i, animal.gameObject);
+            animal.m_btnMinus = Make<Button>("Button_Minus" + i, animal.gameObject);
+            animal.m_textCompleteMoney = Label("Text_Complete" + i, animal.gameObject);
+            animal.m_textCompleteMoney.gameObject.SetActive(false);
+            play.m_animals[i] = animal;
+        }
+        for (int i = 0; i < play.m_animals.Length; i++)
+            play.m_animals[i].another_animal = play.m_animals.Where(a => a != play.m_animals[i]).ToArray();
+
+        CharacterAnimation run = Make<CharacterAnimation>("CharacterAnimation", canvas);
+        run.image = run.gameObject.AddComponent<Image>();
+        run.sprites = new Sprite[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        run.frameDelay = 0.1f;
+        run.loopDelay = 0.5f;
     }
 }

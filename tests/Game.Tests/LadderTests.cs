@@ -136,6 +136,18 @@ namespace Game.Tests
                 Engine.LoadNow("Lobby");
                 EnterLadder();
                 Assert.Null(Program.Find("Panel_Tutorial"));
+
+                foreach (string[] game in new[] { new[] { "LotteryStart", PREF.isLottoryFirstRun }, new[] { "RacingStart", PREF.isRacingFirstRun } })
+                {
+                    Engine.LoadNow("Lobby");
+                    Program.Command("LobbyManager " + game[0]);
+                    Engine.Run(0.3f);
+                    Assert.NotNull(Program.Find("Tutorial_Page1"));
+                    for (int i = 0; i < 3; i++)
+                        Program.Command("Panel_Tutorial NextTutorial");
+                    Assert.Null(Program.Find("Panel_Tutorial"));
+                    Assert.Equal(1, PlayerPrefs.GetInt(game[1]));
+                }
             }
         }
     }

@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    public class RacingTests
+    {
+        static RacingPlayManager EnterRacing()
+        {
+            Program.Command("LobbyManager RacingStart");
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<RacingPlayManager>() != null && Object.FindObjectOfType<RacingPlayManager>().record != null, 10), "race");
+            Engine.Run(0.3f);
+            return Object.FindObjectOfType<RacingPlayManager>();
+        }
+
+        static void Ok(string popup, string expected)
+        {
+            Assert.Equal(expected, Host.Text(popup + "_Content").text);
+            Program.Command(popup + " onOkPressed");
+            Engine.Run(0.2f);
+        }
+
+        [Fact]
+        public void AnAnimalsStakeClampsIsBetAndIsShownAgainOnReturn()
+        {
+            using (new Host("--RaceSeconds", "100000", "--StartMoney", "1000"))
+            {
+                Host.Lobby();
+                CFG.isRacingFirstRun = false;
+                WebProtocolManager.Instance.GetMyInfo();
+                RacingPlayManager play = EnterRacing();
+                long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                Assert.Equal((now / 100000 + 1) * 100000, play.record.result_time);
+                CharacterBetting animal = play.m_animals[1];
+
+                Program.Command("Animal1 OnClickMinus");
+                Ok("Popup1", "The minimum bet is 500.");
+                Program.Command("type Input_Money1 99950");
+                Program.Command("Animal1 InputBettingMoney");
+                Program.Command("Animal1 OnClickPlus");
+                Ok("Popup1", "The maximum bet is 100,000.");
+                Assert.Equal("100000", animal.m_money.text);
+                Program.Command("type Input_Money1 fast");
+                Program.Command("Animal1 InputBettingMoney");
+                Ok("Popup1", "The minimum bet is 500.");
+                Assert.Equal("500", animal.m_money.text);
+
+                Program.Command("type Input_Money1 1500");
+                Program.Command("Animal1 InputBettingMoney");
+                Program.Command("Animal1 OnClickBatting");
+                Ok("Popup1", "Not enough money. Bets start from 500.");
+
+                Program.Command("type Input_Money1 700");
+                Program.Command("Animal1 InputBettingMoney");
+                Program.Command("Animal1 OnClickBatting");
+                Program.Command("Popup2 onOkPressed");
+                Assert.True(animal.betFinish);
+                Assert.False(play.m_animals[0].m_btnBetting.interactable || play.m_animals[2].m_btnBetting.interactable);
+                Assert.True(Engine.RunUntil(() => USER.MyInfo.money == 300, 5));
+                Assert.True(play.m_animals[0].m_btnBetting.interactable && play.m_animals[2].m_btnBetting.interactable);
+                Assert.Equal("700", Host.Text("Text_Complete1").text);
+
+                Program.Command("key escape");
+                Engine.Frame();
+                Ok("Popup2", "Do you want to exit the game?");
+                Assert.Equal("Lobby", Engine.ActiveScene);
+                play = EnterRacing();
+                Assert.Equal("700", Host.Text("Text_Complete1").text);
+                Assert.True(play.m_animals[1].doBetting && !play.m_animals[0].doBetting);
+                Assert.Null(Program.Find("Text_Complete0"));
+
+                Image image = Object.FindObjectOfType<CharacterAnimation>().image;
+                Sprite first = image.sprite;
+                Assert.True(Engine.RunUntil(() => image.sprite != first, 1));
+            }
+        }
+    }
+}
