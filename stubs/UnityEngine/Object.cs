@@ -103,10 +103,6 @@ namespace UnityEngine
             Engine.s_objects.Add(this);
         }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public Transform transform
         {
             get { return m_transform; }
@@ -365,11 +361,6 @@ namespace UnityEngine
         {
             m_parent.m_children.Remove(this);
             m_parent.m_children.Insert(Math.Min(index, m_parent.m_children.Count), this);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
         }
 
         public void SetAsFirstSibling()

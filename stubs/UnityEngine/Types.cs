@@ -18,7 +18,6 @@ namespace UnityEngine
         }
 
         public static Vector2 one { get { return new Vector2(1, 1); } }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -36,10 +35,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
             this.z = z;
-        }
-
-        public Vector3(float x, float y) : this(x, y, 0)
-        {
         }
 
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -125,7 +120,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        LinuxPlayer,
         Android
     }
 
@@ -374,7 +368,6 @@ namespace UnityEngine
     // No sound: what would play is recorded.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public List<AudioClip> playedOneShots = new List<AudioClip>();
         bool m_playing;
 

@@ -99,7 +99,7 @@ namespace Game.Tests
                 Program.Command("Popup_Notice(Clone) OnClickClose");
                 Engine.Run(0.3f);
                 Assert.Equal(DateTime.Today.Day, PlayerPrefs.GetInt("NoticeSkip1", -1));
-                Assert.Single(Engine.Objects.Where(o => o.name == "Popup_Notice(Clone)"));
+                Assert.Single(Engine.Objects, o => o.name == "Popup_Notice(Clone)");
             }
         }
 
