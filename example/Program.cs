@@ -39,7 +39,14 @@ public static class Program
             {
                 if (command.Trim() == "quit")
                     break;
-                waitUntil = Time.time + Command(command);
+                try
+                {
+                    waitUntil = Time.time + Command(command);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("Cannot do '" + command + "': " + e.Message);
+                }
             }
             else if (Volatile.Read(ref ended) && lines.IsEmpty)
             {
@@ -98,16 +105,23 @@ public static class Program
             if (info == null)
                 continue;
             ParameterInfo[] parameters = info.GetParameters();
-            object value = null;
-            if (parameters.Length == 1)
+            try
             {
-                Type type = parameters[0].ParameterType;
-                if (typeof(Component).IsAssignableFrom(type))
-                    value = Find(argument).GetComponents<Component>().First(c => type.IsInstanceOfType(c));
-                else
-                    value = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
+                object value = null;
+                if (parameters.Length == 1)
+                {
+                    Type type = parameters[0].ParameterType;
+                    if (typeof(Component).IsAssignableFrom(type))
+                        value = Find(argument).GetComponents<Component>().First(c => type.IsInstanceOfType(c));
+                    else
+                        value = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture);
+                }
+                target.SendMessage(method, value);
             }
-            target.SendMessage(method, value);
+            catch (Exception e)
+            {
+                Debug.LogError((e.InnerException ?? e).ToString());
+            }
             return true;
         }
         return false;

@@ -523,7 +523,19 @@ namespace UnityEngine
             while (!m_done && m_stack.Count > 0)
             {
                 IEnumerator top = m_stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    // As the engine does: the error is logged and the routine ends.
+                    Debug.LogError(e.ToString());
+                    Stop();
+                    return;
+                }
+                if (!more)
                 {
                     m_stack.Pop();
                     continue;

@@ -55,6 +55,14 @@ namespace Game.Tests
             return Program.Find(name).GetComponent<Text>();
         }
 
+        // Checks the dialog's text, presses its OK and lets it close.
+        public static void Ok(string popup, string expected)
+        {
+            Assert.Equal(expected, Text(popup + "_Content").text);
+            Program.Command(popup + " onOkPressed");
+            Engine.Run(0.2f);
+        }
+
         // Runs frames until the request's answer arrives.
         public static (bool, string) Request(Action<WebProtocolManager.ResultDelegate> send)
         {

@@ -22,13 +22,6 @@ namespace Game.Tests
             return Object.FindObjectOfType<PlayManager>();
         }
 
-        static void Ok(string popup, string expected)
-        {
-            Assert.Equal(expected, Text(popup + "_Content"));
-            Program.Command(popup + " onOkPressed");
-            Engine.Run(0.2f);
-        }
-
         [Fact]
         public void ARoundIsBetRestoredDrawnAndPaid()
         {
@@ -45,7 +38,7 @@ namespace Game.Tests
 
                 Program.Command("type Input_Money 999999");
                 Program.Command("PlayManager InputBettingMoney");
-                Ok("Popup1", "The maximum bet is 100,000.");
+                Host.Ok("Popup1", "The maximum bet is 100,000.");
                 Assert.Equal("100000", play.m_inputMoney.text);
                 Program.Command("type Input_Money 1000");
                 Program.Command("PlayManager InputBettingMoney");
@@ -53,18 +46,18 @@ namespace Game.Tests
                 Program.Command("PlayManager OnClickMinus");
                 Assert.Equal("1,000", Text("Text_Bat1"));
                 Program.Command("PlayManager OnClickBatting");
-                Ok("Popup1", "Please choose odd or even.");
+                Host.Ok("Popup1", "Please choose odd or even.");
 
                 Program.Command("PlayManager OddEvenBatting 0");
                 Program.Command("PlayManager OnClickBatting");
-                Ok("Popup2", "Do you want to place this bet?");
+                Host.Ok("Popup2", "Do you want to place this bet?");
                 Assert.True(Engine.RunUntil(() => USER.MyInfo.money == 9000, 5));
                 Assert.False(play.m_btnBatting.interactable || play.m_btnOdd.GetComponent<Button>().interactable || play.m_btnEven.GetComponent<Button>().interactable);
                 Assert.Equal("Odd 1,000", Text("Text_BtnBat"));
 
                 Program.Command("key escape");
                 Engine.Frame();
-                Ok("Popup2", "Do you want to exit the game?");
+                Host.Ok("Popup2", "Do you want to exit the game?");
                 Assert.Equal("Lobby", Engine.ActiveScene);
                 play = EnterLadder();
                 Assert.True(Engine.RunUntil(() => Text("Text_BtnBat") == "Odd 1,000", 5));

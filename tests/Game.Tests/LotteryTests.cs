@@ -20,13 +20,6 @@ namespace Game.Tests
             return Object.FindObjectOfType<LotteryPlayManager>();
         }
 
-        static void Ok(string expected)
-        {
-            Assert.Equal(expected, Host.Text("Popup1_Content").text);
-            Program.Command("Popup1 onOkPressed");
-            Engine.Run(0.2f);
-        }
-
         // Two digits on the pad, a frame for the pad to show them, then Add.
         static void Pick(string digits)
         {
@@ -69,7 +62,7 @@ namespace Game.Tests
                 Assert.Equal("--", play.textSetindex.text);
                 Assert.False(play.m_btnBetting.interactable);
                 Assert.Equal("--:--:--", Host.Text("Text_LotteryTimer").text);
-                Ok("Betting is not open now.\nPlease wait for the next round to bet.");
+                Host.Ok("Popup1", "Betting is not open now.\nPlease wait for the next round to bet.");
                 Program.Command("LotteryPlayManager GetInfo");
                 Engine.Run(0.5f);
                 Assert.Null(Program.Find("Popup1"));
@@ -83,7 +76,7 @@ namespace Game.Tests
             {
                 LotteryPlayManager play = EnterLottery();
                 Program.Command("LotteryPlayManager OnClickBatting");
-                Ok("Please add the numbers to bet on.");
+                Host.Ok("Popup1", "Please add the numbers to bet on.");
                 Program.Command("LotteryPlayManager GoBetting");
                 foreach (string digits in new[] { "42", "07", "42" })
                     Pick(digits);
@@ -105,12 +98,12 @@ namespace Game.Tests
                 for (int i = 0; i < 3; i++)
                     Program.Command("NumberPad InputNumber 0");
                 Program.Command("NumberPad Add");
-                Ok("The maximum stake is 10000.");
+                Host.Ok("Popup1", "The maximum stake is 10000.");
                 Assert.Equal(10000, play.m_pad.BettingMoney);
                 for (int i = 0; i < 3; i++)
                     Program.Command("NumberPad Deleate");
                 Program.Command("NumberPad Add");
-                Ok("The minimum stake is 100.");
+                Host.Ok("Popup1", "The minimum stake is 100.");
                 Program.Command("NumberPad InputNumber 5");
                 Program.Command("NumberPad Add");
                 Engine.Run(0.3f);

@@ -16,13 +16,6 @@ namespace Game.Tests
             return Object.FindObjectOfType<RacingPlayManager>();
         }
 
-        static void Ok(string popup, string expected)
-        {
-            Assert.Equal(expected, Host.Text(popup + "_Content").text);
-            Program.Command(popup + " onOkPressed");
-            Engine.Run(0.2f);
-        }
-
         [Fact]
         public void AnAnimalsStakeClampsIsBetAndIsShownAgainOnReturn()
         {
@@ -37,21 +30,21 @@ namespace Game.Tests
                 CharacterBetting animal = play.m_animals[1];
 
                 Program.Command("Animal1 OnClickMinus");
-                Ok("Popup1", "The minimum bet is 500.");
+                Host.Ok("Popup1", "The minimum bet is 500.");
                 Program.Command("type Input_Money1 99950");
                 Program.Command("Animal1 InputBettingMoney");
                 Program.Command("Animal1 OnClickPlus");
-                Ok("Popup1", "The maximum bet is 100,000.");
+                Host.Ok("Popup1", "The maximum bet is 100,000.");
                 Assert.Equal("100000", animal.m_money.text);
                 Program.Command("type Input_Money1 fast");
                 Program.Command("Animal1 InputBettingMoney");
-                Ok("Popup1", "The minimum bet is 500.");
+                Host.Ok("Popup1", "The minimum bet is 500.");
                 Assert.Equal("500", animal.m_money.text);
 
                 Program.Command("type Input_Money1 1500");
                 Program.Command("Animal1 InputBettingMoney");
                 Program.Command("Animal1 OnClickBatting");
-                Ok("Popup1", "Not enough money. Bets start from 500.");
+                Host.Ok("Popup1", "Not enough money. Bets start from 500.");
 
                 Program.Command("type Input_Money1 700");
                 Program.Command("Animal1 InputBettingMoney");
@@ -65,7 +58,7 @@ namespace Game.Tests
 
                 Program.Command("key escape");
                 Engine.Frame();
-                Ok("Popup2", "Do you want to exit the game?");
+                Host.Ok("Popup2", "Do you want to exit the game?");
                 Assert.Equal("Lobby", Engine.ActiveScene);
                 play = EnterRacing();
                 Assert.Equal("700", Host.Text("Text_Complete1").text);
