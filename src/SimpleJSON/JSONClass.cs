@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
@@ -8,7 +7,7 @@ namespace SimpleJSON
     /// An object. Keys keep the order they were added in, and ToString writes "key":"value" with no
     /// spaces.
     /// </summary>
-    public class JSONClass : JSONNode, IEnumerable
+    public class JSONClass : JSONNode
     {
         private List<KeyValuePair<string, JSONNode>> m_Dict = new List<KeyValuePair<string, JSONNode>>();
 
@@ -34,22 +33,6 @@ namespace SimpleJSON
             set { Add(aKey, value); }
         }
 
-        public override JSONNode this[int aIndex]
-        {
-            get
-            {
-                if (aIndex < 0 || aIndex >= m_Dict.Count)
-                    return null;
-                return m_Dict[aIndex].Value;
-            }
-            set
-            {
-                if (aIndex < 0 || aIndex >= m_Dict.Count)
-                    return;
-                m_Dict[aIndex] = new KeyValuePair<string, JSONNode>(m_Dict[aIndex].Key, value);
-            }
-        }
-
         public override int Count
         {
             get { return m_Dict.Count; }
@@ -64,21 +47,6 @@ namespace SimpleJSON
                 m_Dict[i] = new KeyValuePair<string, JSONNode>(aKey, aItem);
         }
 
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= m_Dict.Count)
-                return null;
-            JSONNode tmp = m_Dict[aIndex].Value;
-            m_Dict.RemoveAt(aIndex);
-            return tmp;
-        }
-
-        public override JSONNode Remove(JSONNode aNode)
-        {
-            m_Dict.RemoveAll(pair => ReferenceEquals(pair.Value, aNode));
-            return aNode;
-        }
-
         public override IEnumerable<JSONNode> Children
         {
             get
@@ -86,12 +54,6 @@ namespace SimpleJSON
                 foreach (KeyValuePair<string, JSONNode> N in m_Dict)
                     yield return N.Value;
             }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            foreach (KeyValuePair<string, JSONNode> N in m_Dict)
-                yield return N;
         }
 
         public override string ToString()
