@@ -30,7 +30,7 @@ namespace Game.Tests
                 Host.Lobby();
                 CFG.isLadderFirstRun = false;
                 WebProtocolManager.Instance.GetMyInfo();
-                Assert.True(Engine.RunUntil(() => 35 - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 35 >= 33, 36));
+                Assert.True(Engine.RunUntil(() => 35 - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 35 >= 34, 36));
                 PlayManager play = EnterLadder();
                 Assert.Matches(@"^\d\d/\d\d/\d{4} Round \d+$", Text("Text_TurnCount"));
                 Assert.Matches("^00:3[0-9]$", Text("Text_Timer"));
