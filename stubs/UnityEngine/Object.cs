@@ -66,7 +66,7 @@ namespace UnityEngine
             clone.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
             {
-                if (pair.Key is MonoBehaviour)
+                if (pair.Key is Component && !(pair.Key is Transform))
                     Engine.CopyFields(pair.Key, pair.Value, map);
             }
             clone.Activate();
@@ -257,8 +257,6 @@ namespace UnityEngine
                 copy.m_gameObject = clone;
                 clone.m_components.Add(copy);
                 map[c] = copy;
-                if (!(c is MonoBehaviour))
-                    Engine.CopyFields(c, copy, map);
             }
             foreach (Transform child in transform.m_children)
                 child.gameObject.CloneTree(clone.transform, map);
