@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,6 +30,8 @@ namespace Game.Tests
             SERVERDATA.Record.Init();
             SERVERDATA.RacingRecord.Init();
             SERVERDATA.ScrollNotice.list.Clear();
+            // The ticker's place in the queue, as a new run starts it.
+            typeof(SERVERDATA.UScrollNotice).GetField("pos", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(SERVERDATA.ScrollNotice, 0);
             PREF.Init();
             Lang.Instance.ReadTable();
         }
