@@ -44,7 +44,10 @@ public class RacingPlayManager : MonoBehaviour
                     for (int i = 0; i < m_animals.Length; i++)
                     {
                         if (m_animals[i].order == order)
+                        {
                             m_animals[i].BettingComplete(node["batting_money"].AsInt);
+                            m_animals[i].betFinish = true;
+                        }
                     }
                 }
             }

@@ -404,7 +404,7 @@ public class State
         string choice = Long(body, "batting_result").ToString();
         long now = Now();
         if (end != game.Running(now) || end - now < 30 || money <= 0 || int.Parse(choice) >= game.Choices
-            || game.Bets.Any(b => b.User == account.Id && b.RoundEnd == end) || account.Money < money)
+            || game.Bets.Any(b => b.User == account.Id && b.RoundEnd == end && b.Choice == choice) || account.Money < money)
             return Results.BadRequest();
         Bet bet = new Bet { Id = m_nextId++, User = account.Id, RoundEnd = end, Choice = choice, Money = money, Placed = DateTime.Now };
         game.Bets.Add(bet);
@@ -416,7 +416,7 @@ public class State
     {
         string id = Text(body, "user_id");
         long end = Long(body, "game_id");
-        Bet bet = game.Bets.FirstOrDefault(b => b.User == id && b.RoundEnd == end);
+        Bet bet = game.Bets.LastOrDefault(b => b.User == id && b.RoundEnd == end);
         if (bet == null)
             return new JsonObject { ["id"] = -100 };
         return new JsonObject { ["id"] = bet.Id, ["game_id"] = end, ["batting_money"] = bet.Money, ["batting_result"] = int.Parse(bet.Choice) };

@@ -19,7 +19,7 @@ namespace Game.Tests
         [Fact]
         public void AnAnimalsStakeClampsIsBetAndIsShownAgainOnReturn()
         {
-            using (new Host("--RaceSeconds", "100000", "--StartMoney", "1000"))
+            using (new Host("--RaceSeconds", "100000", "--StartMoney", "1500"))
             {
                 Host.Lobby();
                 CFG.isRacingFirstRun = false;
@@ -41,7 +41,7 @@ namespace Game.Tests
                 Host.Ok("Popup1", "The minimum bet is 500.");
                 Assert.Equal("500", animal.m_money.text);
 
-                Program.Command("type Input_Money1 1500");
+                Program.Command("type Input_Money1 2000");
                 Program.Command("Animal1 InputBettingMoney");
                 Program.Command("Animal1 OnClickBatting");
                 Host.Ok("Popup1", "Not enough money. Bets start from 500.");
@@ -52,18 +52,22 @@ namespace Game.Tests
                 Program.Command("Popup2 onOkPressed");
                 Assert.True(animal.betFinish);
                 Assert.False(play.m_animals[0].m_btnBetting.interactable || play.m_animals[2].m_btnBetting.interactable);
-                Assert.True(Engine.RunUntil(() => USER.MyInfo.money == 300, 5));
+                Assert.True(Engine.RunUntil(() => USER.MyInfo.money == 800, 5));
                 Assert.True(play.m_animals[0].m_btnBetting.interactable && play.m_animals[2].m_btnBetting.interactable);
                 Assert.Equal("700", Host.Text("Text_Complete1").text);
+                Program.Command("Animal0 OnClickBatting");
+                Program.Command("Popup2 onOkPressed");
+                Assert.True(Engine.RunUntil(() => USER.MyInfo.money == 300, 5));
+                Assert.Equal("500", Host.Text("Text_Complete0").text);
 
                 Program.Command("key escape");
                 Engine.Frame();
                 Host.Ok("Popup2", "Do you want to exit the game?");
                 Assert.Equal("Lobby", Engine.ActiveScene);
                 play = EnterRacing();
-                Assert.Equal("700", Host.Text("Text_Complete1").text);
-                Assert.True(play.m_animals[1].doBetting && !play.m_animals[0].doBetting);
-                Assert.Null(Program.Find("Text_Complete0"));
+                Assert.Equal("500", Host.Text("Text_Complete0").text);
+                Assert.True(play.m_animals[0].doBetting && !play.m_animals[1].doBetting);
+                Assert.True(Program.Find("Input_Money0") == null && Program.Find("Button_Bet0") == null && Program.Find("Text_Complete1") == null);
 
                 Image image = Object.FindObjectOfType<CharacterAnimation>().image;
                 Sprite first = image.sprite;
