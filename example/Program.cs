@@ -1,5 +1,6 @@
 // The start: does the engine's part. It builds each scene that the game loads, loads Title, runs
-// frames and reads typed input, a line at a time, until Application.Quit, quit or the end of input.
+// frames and reads typed input, a line at a time, until Application.Quit, quit or the end of input,
+// and then ends the app as the engine does.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -53,6 +54,7 @@ public static class Program
                 break;
             }
         }
+        Engine.End();
     }
 
     // Carries out one typed line; gives the seconds to run frames before the next one.

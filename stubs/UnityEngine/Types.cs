@@ -201,10 +201,10 @@ namespace UnityEngine
         }
     }
 
-    // Kept in a file under Application.persistentDataPath, written on Save.
+    // Kept in a file under Application.persistentDataPath, written on Save and when the app ends.
     public static class PlayerPrefs
     {
-        static Dictionary<string, string> s_values;
+        internal static Dictionary<string, string> s_values;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 

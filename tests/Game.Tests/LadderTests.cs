@@ -124,9 +124,10 @@ namespace Game.Tests
                 Program.Command("key escape");
                 Engine.Frame();
                 Assert.Null(Program.Find("Panel_Tutorial"));
-                Assert.Equal(1, PlayerPrefs.GetInt(PREF.isLadderFirstRun));
-                PREF.Init();
-                Engine.LoadNow("Lobby");
+                // A new run: this one ends as the start ends it, and the next reads the settings file.
+                Engine.End();
+                Engine.Reset();
+                Host.Lobby();
                 EnterLadder();
                 Assert.Null(Program.Find("Panel_Tutorial"));
 
