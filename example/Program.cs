@@ -129,13 +129,18 @@ public static class Program
         return false;
     }
 
-    // Each active text as "object: text" (an input field's in brackets), then the active panels and popups.
+    // Each active text as "object: text" (an input field's in brackets), then the active panels and popups,
+    // in the order of the hierarchy: each root in turn, children in sibling order.
     public static string Show()
     {
         List<string> lines = new List<string>();
         List<string> panels = new List<string>();
-        foreach (GameObject go in Engine.Objects)
+        List<GameObject> objects = Engine.Objects.Where(go => go.transform.parent == null).ToList();
+        for (int i = 0; i < objects.Count; i++)
         {
+            GameObject go = objects[i];
+            for (int child = go.transform.childCount - 1; child >= 0; child--)
+                objects.Insert(i + 1, go.transform.GetChild(child).gameObject);
             if (!go.activeInHierarchy)
                 continue;
             Text text = go.GetComponent<Text>();

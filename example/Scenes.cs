@@ -253,7 +253,9 @@ public static class Scenes
         panel.manager = manager;
         panel.ListItem_record = item;
         GameObject scroll = Make("Record_Scroll", panel.gameObject);
-        scroll.AddComponent<ScrollRect>().verticalNormalizedPosition = 1;
+        ScrollRect records = scroll.AddComponent<ScrollRect>();
+        records.verticalNormalizedPosition = 1;
+        records.onValueChanged.AddListener(position => panel.BottomScroll(records));
         panel.m_container = Make("Record_Container", scroll).transform as RectTransform;
         panel.text_finalOdd = Label("Text_FinalOdd", panel.gameObject);
         panel.text_finalEven = Label("Text_FinalEven", panel.gameObject);

@@ -28,7 +28,13 @@ public class PopupActor : MonoBehaviour
     {
         m_onOk = onOk;
         m_onCancel = onCancel;
-        gameObject.SetActive(true);
+
+        // A dialog still closing is opened again through its PopupEffAni.
+        PopupEffAni ani = GetComponent<PopupEffAni>();
+        if (ani != null && gameObject.activeSelf)
+            ani.On();
+        else
+            gameObject.SetActive(true);
     }
 
     public void onOkPressed()

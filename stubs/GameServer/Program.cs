@@ -44,11 +44,11 @@ public static class GameServer
 
         Map(app, state, "Game/check_up/get_data", false, (s, body) => new JsonObject
         {
-            ["datetime"] = State.Format(DateTime.Now), ["message"] = s.Setting("MaintenanceMessage"), ["status"] = s.Number("MaintenanceStatus"),
+            ["datetime"] = State.Format(s.LocalNow()), ["message"] = s.Setting("MaintenanceMessage"), ["status"] = s.Number("MaintenanceStatus"),
         });
         Map(app, state, "Game/version/last_version", false, (s, body) => new JsonObject
         {
-            ["version"] = s.Number("LatestVersion"), ["url"] = s.Setting("UpdateUrl"), ["index"] = 1, ["datetime"] = State.Format(DateTime.Now),
+            ["version"] = s.Number("LatestVersion"), ["url"] = s.Setting("UpdateUrl"), ["index"] = 1, ["datetime"] = State.Format(s.LocalNow()),
         });
         Map(app, state, "Adm/event/get_valid_notice", false, (s, body) => new JsonArray(s.List("Notices").Select((n, i) => (JsonNode)new JsonObject
         {
@@ -56,7 +56,7 @@ public static class GameServer
         }).ToArray()));
         Map(app, state, "Game/scroll_notice/get_notice", false, (s, body) => new JsonArray(s.List("ScrollNotices").Select((n, i) => (JsonNode)new JsonObject
         {
-            ["idx"] = i + 1, ["notice"] = n, ["status"] = 0, ["date_time"] = State.Format(DateTime.Now),
+            ["idx"] = i + 1, ["notice"] = n, ["status"] = 0, ["date_time"] = State.Format(s.LocalNow()),
         }).ToArray()));
         Map(app, state, "Game/help/bank_info", false, (s, body) => s.Setting("BankInfo"));
 
@@ -69,7 +69,7 @@ public static class GameServer
         Map(app, state, "Game/event/in_out_list", true, (s, body) => s.InOutList(body));
         Map(app, state, "Game/user_info/get_user_money_log", false, (s, body) => s.MoneyLog(body));
 
-        Map(app, state, "sadari/game/time", false, (s, body) => State.Format(DateTime.Now));
+        Map(app, state, "sadari/game/time", false, (s, body) => State.Format(s.LocalNow()));
         Map(app, state, "sadari/game/sec_time", false, (s, body) => State.Now().ToString(CultureInfo.InvariantCulture));
         foreach (RoundGame game in new[] { state.Ladder, state.Race })
         {
@@ -197,6 +197,7 @@ public class RoundGame
 public class State
 {
     IConfiguration m_config;
+    TimeZoneInfo m_zone;
     Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
     List<JsonObject> m_moneyLog = new List<JsonObject>();
     List<JsonObject> m_inOut = new List<JsonObject>();
@@ -210,15 +211,19 @@ public class State
     public State(IConfiguration config)
     {
         m_config = config;
+        // The server's day: UtcOffset hours from UTC, or the machine's zone.
+        m_zone = Setting("UtcOffset").Length > 0 ? TimeZoneInfo.CreateCustomTimeZone("UtcOffset", TimeSpan.FromHours(Number("UtcOffset")), "UtcOffset", "UtcOffset") : TimeZoneInfo.Local;
         Ladder = new RoundGame { Path = "sadari/game/", Seconds = (int)Number("LadderSeconds"), Choices = 2 };
         Race = new RoundGame { Path = "race/game/", Seconds = (int)Number("RaceSeconds"), Choices = 3 };
         LotterySeconds = (int)Number("LotterySeconds");
     }
 
     public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+    public DateTime LocalNow() { return TimeZoneInfo.ConvertTime(DateTimeOffset.UtcNow, m_zone).DateTime; }
     public static string Format(DateTime time) { return time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
     static string FormatTenths(DateTime time) { return time.ToString("yyyy-MM-dd HH:mm:ss.f", CultureInfo.InvariantCulture); }
-    static DateTime Local(long unix) { return DateTimeOffset.FromUnixTimeSeconds(unix).LocalDateTime; }
+    DateTime Local(long unix) { return TimeZoneInfo.ConvertTime(DateTimeOffset.FromUnixTimeSeconds(unix), m_zone).DateTime; }
+    long Unix(DateTime local) { return new DateTimeOffset(local, m_zone.GetUtcOffset(local)).ToUnixTimeSeconds(); }
 
     public string Setting(string key) { return m_config[key] ?? string.Empty; }
     public long Number(string key) { return long.Parse(Setting(key), CultureInfo.InvariantCulture); }
@@ -254,7 +259,7 @@ public class State
         m_moneyLog.Add(new JsonObject
         {
             ["user_id"] = account.Id, ["idx"] = m_moneyLog.Count + 1, ["before_money"] = account.Money, ["add_money"] = amount,
-            ["money_now"] = account.Money + amount, ["etc"] = etc, ["batting_info"] = betId, ["datetime"] = FormatTenths(DateTime.Now),
+            ["money_now"] = account.Money + amount, ["etc"] = etc, ["batting_info"] = betId, ["datetime"] = FormatTenths(LocalNow()),
         });
         account.Money += amount;
     }
@@ -344,7 +349,7 @@ public class State
             Pay(account, -money, "withdraw", index);
         m_inOut.Add(new JsonObject
         {
-            ["index"] = index, ["user_id"] = account.Id, ["tag"] = tag, ["money"] = money, ["status"] = 0, ["call_date"] = Format(DateTime.Now),
+            ["index"] = index, ["user_id"] = account.Id, ["tag"] = tag, ["money"] = money, ["status"] = 0, ["call_date"] = Format(LocalNow()),
         });
         return "100";
     }
@@ -370,7 +375,7 @@ public class State
     public JsonObject Row(RoundGame game, long end)
     {
         List<Bet> bets = game.Bets.Where(b => b.RoundEnd == end).ToList();
-        long midnight = new DateTimeOffset(Local(end - game.Seconds).Date).ToUnixTimeSeconds();
+        long midnight = Unix(Local(end - game.Seconds).Date);
         JsonObject row = new JsonObject
         {
             ["id"] = end / game.Seconds, ["date_time"] = Format(Local(end - game.Seconds)), ["today_number"] = (end - midnight) / game.Seconds,
@@ -388,8 +393,8 @@ public class State
     {
         DateTime date = DateTime.ParseExact(Text(body, "date"), "yyyy-MM-dd", CultureInfo.InvariantCulture);
         int offset = (int)Long(body, "offset");
-        long first = new DateTimeOffset(date).ToUnixTimeSeconds();
-        long end = Math.Min(game.Last(Now()), game.Last(new DateTimeOffset(date.AddDays(1)).ToUnixTimeSeconds() - 1)) - (long)offset * game.Seconds;
+        long first = Unix(date);
+        long end = Math.Min(game.Last(Now()), game.Last(Unix(date.AddDays(1)) - 1)) - (long)offset * game.Seconds;
         JsonArray rows = new JsonArray();
         for (int i = 0; i < 20 && end - game.Seconds >= first; i++, end -= game.Seconds)
             rows.Add(Row(game, end));
@@ -406,7 +411,7 @@ public class State
         if (end != game.Running(now) || end - now < 30 || money <= 0 || int.Parse(choice) >= game.Choices
             || game.Bets.Any(b => b.User == account.Id && b.RoundEnd == end && b.Choice == choice) || account.Money < money)
             return Results.BadRequest();
-        Bet bet = new Bet { Id = m_nextId++, User = account.Id, RoundEnd = end, Choice = choice, Money = money, Placed = DateTime.Now };
+        Bet bet = new Bet { Id = m_nextId++, User = account.Id, RoundEnd = end, Choice = choice, Money = money, Placed = LocalNow() };
         game.Bets.Add(bet);
         Pay(account, -money, game.Path + "bet", bet.Id);
         return new JsonObject { ["id"] = bet.Id };
@@ -477,7 +482,7 @@ public class State
         JsonArray battings = body["battings"].AsArray();
         List<Bet> picks = battings.Select(b => new Bet
         {
-            User = account.Id, RoundEnd = end, Choice = Text(b, "batting_number"), Money = Long(b, "batting_money"), Placed = DateTime.Now,
+            User = account.Id, RoundEnd = end, Choice = Text(b, "batting_number"), Money = Long(b, "batting_money"), Placed = LocalNow(),
         }).ToList();
         if (Long(body, "game_id") != end / LotterySeconds || !LotteryOpen(now) || picks.Count == 0 || picks.Any(p => p.Money <= 0 || p.Choice.Length != 2)
             || account.Money < picks.Sum(p => p.Money))

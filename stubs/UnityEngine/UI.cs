@@ -1,9 +1,26 @@
 // Stand-in for the game engine's UI components: they hold their values; nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    // The listeners that the scene joins to a component's event.
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in m_listeners.ToArray())
+                call(arg0);
+        }
+    }
 }
 
 namespace UnityEngine.UI
@@ -52,6 +69,9 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public bool inertia = true;
         public bool horizontal = true;
         public float elasticity = 0.1f;
@@ -65,6 +85,7 @@ namespace UnityEngine.UI
             {
                 horizontalNormalizedPosition = value.x;
                 verticalNormalizedPosition = value.y;
+                onValueChanged.Invoke(value);
             }
         }
     }

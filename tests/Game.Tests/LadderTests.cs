@@ -84,7 +84,8 @@ namespace Game.Tests
         [Fact]
         public void HistoryListsNewestFirstPagesAndShowsTheSplitOfTheLastTwenty()
         {
-            using (new Host("--LadderSeconds", "10"))
+            // The server's day at noon, so that 40 rounds of it have passed.
+            using (new Host("--LadderSeconds", "10", "--UtcOffset", (12 - DateTime.UtcNow.Hour).ToString()))
             {
                 Host.Lobby();
                 CFG.isLadderFirstRun = false;
@@ -95,7 +96,6 @@ namespace Game.Tests
                 Assert.True(turnAt(0) > turnAt(1) && turnAt(1) > turnAt(19));
 
                 Program.Command("scroll Record_Scroll 0 0");
-                Program.Command("Panel_Record BottomScroll Record_Scroll");
                 Assert.True(Engine.RunUntil(() => panel.m_container.childCount >= 40, 5));
                 Assert.Equal(SERVERDATA.Record.list.Count, panel.m_container.childCount);
                 int odd = SERVERDATA.Record.list.Skip(SERVERDATA.Record.list.Count - 20).Count(r => r.isOdd);

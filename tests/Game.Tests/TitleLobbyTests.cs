@@ -194,6 +194,16 @@ namespace Game.Tests
                 Program.Command("Popup2 onCancelPressed");
                 Assert.Equal("ok1cancel2", ran);
                 Assert.True(Engine.RunUntil(() => !Active("Popup2"), 2));
+
+                // Reopened on the frame after OK, while it closes, it stays open.
+                lobby.ShowPopup1("Title", "Content");
+                Engine.Run(0.3f);
+                Program.Command("Popup1 onOkPressed");
+                Engine.Frame();
+                lobby.ErrorPopup("Again");
+                Assert.True(Engine.RunUntil(() => ani.isReady, 2));
+                Engine.Run(0.2f);
+                Assert.True(Active("Popup1"));
             }
         }
 
