@@ -57,7 +57,7 @@ public class AndroidManager : MonoBehaviour {
 	public void loadRegistryId()
 	{
 		_regId = curActivity.Call<string>("GetRegId");
-		Debug.Log ("regiD : " + regId);
+		Debug.Log ("regiD : " + _regId);
 	}
 
 	/// <summary>

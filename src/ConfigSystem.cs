@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using SimpleJSON;
 using UnityEngine;
 
@@ -506,7 +507,9 @@ public static class SERVERDATA
 
             foreach (JSONNode n in jsonArray)
             {
-                list.Add(DeserealizeOne(n.ToString()));
+                var info = DeserealizeOne(n.ToString());
+                if (info != null)
+                    list.Add(info);
             }
 
             //SORT
@@ -558,7 +561,7 @@ public static class SERVERDATA
 
         /// <summary>
         /// Appends to the existing queue instead of replacing it. Empty notices are skipped. On a
-        /// parse failure list becomes null.
+        /// parse failure the queue is emptied, so the ticker asks again.
         /// </summary>
         public void Deserealize(string text)
         {
@@ -586,7 +589,8 @@ public static class SERVERDATA
             catch (Exception e)
             {
                 Debug.Log(e.ToString());
-                list = null;
+                list = new List<ScrollNoticeInfo>();
+                pos = 0;
             }
         }
 
@@ -605,8 +609,8 @@ public static class SERVERDATA
 
                 if (list[pos].count >= 10)
                     list.RemoveAt(pos);
-
-                pos++;
+                else
+                    pos++;
                 // Wraps to the start so the cycle repeats; pos stays within the list after a
                 // removal too.
                 if (pos >= list.Count)
@@ -660,7 +664,9 @@ public static class SERVERDATA
 
             foreach (JSONNode n in jsonArray)
             {
-                list.Add(DeserealizeOne(n.ToString(), game_id, status));
+                var info = DeserealizeOne(n.ToString(), game_id, status);
+                if (info != null)
+                    list.Add(info);
             }
 
             for (int i = 0; i < list.Count - 1; i++)
@@ -766,7 +772,9 @@ public static class SERVERDATA
 
             foreach (JSONNode n in jsonArray)
             {
-                list.Add(DeserealizeOne(n.ToString()));
+                var info = DeserealizeOne(n.ToString());
+                if (info != null)
+                    list.Add(info);
             }
 
             //SORT
@@ -900,9 +908,9 @@ public static class USER
         {
             try
             {
-                // Every literal null becomes an empty string before parsing, so null fields come
-                // out as "" instead of null.
-                JSONNode n = SimpleJSON.JSON.Parse(text.Replace("null", "\"\""));
+                // Every literal null outside a string becomes an empty string before parsing, so
+                // null fields come out as "" instead of null.
+                JSONNode n = SimpleJSON.JSON.Parse(Regex.Replace(text, "\"(?:[^\"\\\\]|\\\\.)*\"|\\bnull\\b", m => m.Value == "null" ? "\"\"" : m.Value));
                 loginId = n["user_id"];
                 manager_code = "AAAAA";
                 b_info = n["b_info"];

@@ -154,6 +154,7 @@ public class WebProtocolManager : MonoBehaviour
 				dele(false, Lang.Instance.getValue("NoMatchManagerCode"));
 				break;
 			case "125": // USER_SIGN_UP_FAIL
+			default:
 				Debug.Log("USER_SIGN_UP_FAIL");
 				dele(false, Lang.Instance.getValue("SignUpFail"));
 				break;
@@ -231,6 +232,7 @@ public class WebProtocolManager : MonoBehaviour
 		else
 		{
 			Debug.Log("Notice fail : " + www.error);
+			dele(false, Lang.Instance.getValue("NetworkError"));
 			www.Dispose();
 		}
 
@@ -869,6 +871,7 @@ public class WebProtocolManager : MonoBehaviour
 		else
 		{
 			Debug.Log("GetRacingIngGame fail : " + www.error);
+			dele(false, Lang.Instance.getValue("NetworkError"));
 			www.Dispose();
 		}
 		WaitOff();

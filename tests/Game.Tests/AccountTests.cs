@@ -47,6 +47,10 @@ namespace Game.Tests
                 (bool ok, string row) = Host.Request(web.Login);
                 Assert.True(ok && USER.MyInfo.Deserealize(row));
                 Assert.Equal(("Mina", "0911", 100000L), (USER.MyInfo.name, USER.MyInfo.phone, USER.MyInfo.money));
+                SignUp(web, "nulla", "nullah", "0955");
+                (ok, row) = Host.Request(web.Login);
+                Assert.True(ok && USER.MyInfo.Deserealize(row));
+                Assert.Equal(("nulla", "nullah"), (USER.MyInfo.loginId, USER.MyInfo.name));
             }
         }
 

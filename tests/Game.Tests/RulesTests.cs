@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using delme;
 using Helper;
 using UnityEngine;
@@ -31,6 +32,8 @@ namespace Game.Tests
             Assert.False(running.isLeft || running.is3Line || running.isOdd);
             Assert.Equal(0.25f, running.batSituation);
             Assert.Null(SERVERDATA.Record.DeserealizeOne("{\"id\":9,\"date_time\":\"not a date\"}"));
+            SERVERDATA.Record.DeserealizeList("[{\"id\":9,\"date_time\":\"not a date\"}]");
+            Assert.Equal(2, SERVERDATA.Record.list.Count);
         }
 
         [Fact]
@@ -45,6 +48,20 @@ namespace Game.Tests
                 "{\"id\":4,\"date_time\":\"2026-12-14 10:00:00\",\"batting_first_count\":0,\"batting_second_count\":0,\"batting_third_count\":0,\"result\":{\"type\":\"none\"}}");
             Assert.Equal(0, none.rank);
             Assert.Equal(new[] { 0f, 0f, 0f }, none.batSituation);
+            SERVERDATA.RacingRecord.Init();
+            SERVERDATA.RacingRecord.DeserealizeList("[{\"id\":5,\"date_time\":\"not a date\"},{\"id\":4,\"date_time\":\"2026-12-14 10:00:00\",\"result\":{\"type\":\"none\"}}]");
+            Assert.Equal(4, SERVERDATA.RacingRecord.list.Single().index);
+        }
+
+        [Fact]
+        public void LotteryBetsTakeTheRoundsStatusAndSkipARowWhoseDateDoesNotParse()
+        {
+            SERVERDATA.LotteryBetting.Init();
+            SERVERDATA.LotteryBetting.DeserealizeList(
+                "[{\"game_id\":5,\"batting_number\":\"42\",\"batting_money\":100,\"date_time\":\"2026-12-14 10:00:00.0\"}," +
+                "{\"game_id\":4,\"batting_number\":\"07\",\"batting_money\":100,\"date_time\":\"2026-12-14 09:00:00\"}]", 5, "Open");
+            LotteryBettingInfo bet = SERVERDATA.LotteryBetting.list.Single();
+            Assert.Equal(("42", "Open"), (bet.number, bet.status));
         }
 
         [Fact]
@@ -65,6 +82,10 @@ namespace Game.Tests
             Assert.Equal("b", shown[1]);
             Assert.Equal(10, shown.FindAll(s => s == "a").Count);
             Assert.Equal(string.Empty, shown[20]);
+            scroll.Deserealize("not json");
+            Assert.Equal(string.Empty, scroll.GetMessage());
+            scroll.Deserealize("[{\"idx\":3,\"notice\":\"c\",\"status\":0,\"date_time\":0}]");
+            Assert.Equal("c", scroll.GetMessage());
         }
 
         [Fact]

@@ -62,6 +62,10 @@ namespace Game.Tests
             using (new Host())
             {
                 Host.Title();
+                // A phone with no push id yet answers an empty one, and the next read asks again.
+                AndroidJavaObject.regId = "";
+                Assert.Equal("", AndroidManager.instance.regId);
+                AndroidJavaObject.regId = "stand-in-push-id";
                 Program.Command("TitleManager OpenRegister");
                 Assert.True(Active("Panel_Register") && !Active("Panel_Main"));
                 Program.Command("TitleManager CloseRegister");
