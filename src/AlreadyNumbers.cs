@@ -38,7 +38,7 @@ public class AlreadyNumbers : MonoBehaviour {
 		GameObject go = Instantiate(listItem) ;
 		
 		go.transform.SetParent(m_container);
-		go.transform.localScale = Vector2.one;
+		go.transform.localScale = Vector3.one;
 		
 		ListItem_LotteryNum item = go.GetComponent<ListItem_LotteryNum>();
 		item.Bind (num);

@@ -131,7 +131,7 @@ public class CharacterBetting : MonoBehaviour
     public void Betting()
     {
         // Other racers' bet buttons stay disabled while the request is pending and are re-enabled
-        // only on success.
+        // when the reply arrives. A refused bet shows this racer's controls again.
         for (int i = 0; i < another_animal.Length; i++)
             another_animal [i].bettingPause = true;
 
@@ -145,7 +145,12 @@ public class CharacterBetting : MonoBehaviour
                 WebProtocolManager.Instance.GetMyInfo ();
             }
             else
+            {
                 manager.ErrorPopup (text);
+                betFinish = false;
+                for (int i = 0; i < another_animal.Length; i++)
+                    another_animal [i].bettingPause = false;
+            }
 
             return;
         }, playmanager.record.result_time, bettingMoney, order);

@@ -8,8 +8,7 @@ public class Listitem_LotteryBettingFinish : MonoBehaviour {
 	public Text m_status;
 
 	public void Bind(LotteryBettingInfo info){
-		// hh is the 12-hour clock, and no AM/PM marker is shown.
-		m_date.text = info.date_time.ToString("dd/MM/yyyy hh:mm");
+		m_date.text = info.date_time.ToString("dd/MM/yyyy HH:mm");
 		m_number.text = info.number;
 		m_money.text = info.money.ToString();
 		m_status.text = info.status;

@@ -34,10 +34,9 @@ public class LobbyManager : MySceneManager
                 {
                     string key = "NoticeSkip"+ SERVERDATA.Notice.list[i].index;
 
-                    // A notice is hidden only when its skip key holds today's day of month and its
-                    // status is not 1. Status-1 notices always show. Only the day is compared, so
-                    // a skip saved on the 5th also matches the 5th of another month.
-                    if (!(PlayerPrefs.GetInt(key, -1) == DateTime.Today.Day && !(SERVERDATA.Notice.list[i].status == 1)))
+                    // A notice is hidden only when its skip key holds today's date and its status
+                    // is not 1. Status-1 notices always show.
+                    if (!(PlayerPrefs.GetInt(key, -1) == int.Parse(DateTime.Today.ToString("yyyyMMdd")) && !(SERVERDATA.Notice.list[i].status == 1)))
                     {
                         Popup_Notice popup = UTIL.AddPopup(this, m_popup_notice).GetComponent<Popup_Notice>();
                         popup.Bind(SERVERDATA.Notice.list[i]);

@@ -62,7 +62,7 @@ public class LotteryBettingList : MonoBehaviour {
 		for (int i = 0; i < m_list.Count; i++) {
 			GameObject go = Instantiate(m_listitem) ;
 			go.transform.SetParent(this.m_container);
-			go.transform.localScale = Vector2.one;
+			go.transform.localScale = Vector3.one;
 			
 			Listitem_LotteryBettingFinish item = go.GetComponent<Listitem_LotteryBettingFinish>();
 			item.Bind(m_list[i]);

@@ -163,9 +163,9 @@ public class LotteryPlayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// isPlay is only ever set to true, so GetMyInfo is requested at most once while this component
-    /// lives. totalSeconds starts at 0 and stays unchanged while resultTime is 0, so this branch
-    /// runs on the first frame, before round info arrives.
+    /// GetMyInfo is requested once a round, when its result time is reached; SetInfo clears isPlay
+    /// when a new round arrives. totalSeconds starts at 0 and stays unchanged while resultTime is 0,
+    /// so this branch also runs on the first frame, before round info arrives.
     /// </summary>
     bool CheckTimeZero()
     {
@@ -247,6 +247,8 @@ public class LotteryPlayManager : MonoBehaviour
             textStatus.text = json["status"];
             textCurrentValue.text = json["number"];
             gameID = json["game_id"].AsInt;
+            if (resultTime != json["utc_result_time"].AsLong)
+                isPlay = false;
             resultTime = json["utc_result_time"].AsLong;
 
             // batting == 1 means the round is closed to bets. The screen goes back to the list and

@@ -32,8 +32,8 @@ public class Panel_Ingame_Record : MonoBehaviour {
 	}
 	private void GetRecordList(){
 
-		// isCall blocks overlapping requests and is cleared only after a successful reply. The
-		// request sends how many records are already held, along with the server time.
+		// isCall blocks overlapping requests and is cleared when the reply arrives. The request
+		// sends how many records are already held, along with the server time.
 		if (isCall) {
 			return;
 		}
@@ -46,6 +46,7 @@ public class Panel_Ingame_Record : MonoBehaviour {
 				isCall = false;
 			}else{
 				manager.ErrorPopup(text);
+				isCall = false;
 			}
 		},SERVERDATA.Record.list.Count,SERVERDATA.ServerTime);
 	}
@@ -64,7 +65,7 @@ public class Panel_Ingame_Record : MonoBehaviour {
 		for (int i = m_list.Count - 1; i >= 0; i--) {
 			GameObject go = Instantiate(ListItem_record) ;
 			go.transform.SetParent(this.m_container);
-			go.transform.localScale = Vector2.one;
+			go.transform.localScale = Vector3.one;
 			
 			ListItem_Record item = go.GetComponent<ListItem_Record>();
 			item.Bind(m_list[i]);
@@ -86,7 +87,7 @@ public class Panel_Ingame_Record : MonoBehaviour {
 	
 		GameObject go = Instantiate (ListItem_record) ;
 		go.transform.SetParent (this.m_container);
-		go.transform.localScale = Vector2.one;
+		go.transform.localScale = Vector3.one;
 		// New results go to the top, matching the newest-first order that Bind builds.
 		go.transform.SetAsFirstSibling ();
 		

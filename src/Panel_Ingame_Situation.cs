@@ -59,10 +59,10 @@ public class Panel_Ingame_Situation : MonoBehaviour {
 	public void DebugBatSituation(InputField num){
 		float oddVal = int.Parse (num.text);
 		oddVal = oddVal / 100;
-		if (oddVal > 100) oddVal = 100;
+		if (oddVal > 1) oddVal = 1;
 		else if (oddVal < 0) oddVal = 0;
 
-		debug_batEven.text = (100 - oddVal) + "";
+		debug_batEven.text = (100 - oddVal * 100) + "";
 		BattingSituationUpdate (oddVal);
 	}
 }

@@ -58,6 +58,8 @@ public class PlayManager : MonoBehaviour
 	void Start ()
 	{
 		Init ();
+		// Betting opens once CheckAlreadyBatting has the round on screen.
+		m_btnBatting.interactable = false;
 		
 		m_batting_money = BAT_MONEY_MIN;
 		m_inputMoney.text = m_batting_money.ToString ();
@@ -85,8 +87,10 @@ public class PlayManager : MonoBehaviour
 		} else {
 			//focus
 			WebProtocolManager.Instance.GetTime ((success, text) => {
-				SERVERDATA.ServerTime = System.Convert.ToDateTime(text);
-				m_panel_record.Init();
+				if(success){
+					SERVERDATA.ServerTime = System.Convert.ToDateTime(text);
+					m_panel_record.Init();
+				}
 			});
 			WebProtocolManager.Instance.GetSecTime ((success, text) => {
 				if(success){
@@ -103,8 +107,7 @@ public class PlayManager : MonoBehaviour
 			if(success){
 				SimpleJSON.JSONNode node = SimpleJSON.JSON.Parse(text);
 				int m_isBat = node["id"].AsInt;
-				// -100 is treated as no bet for this round, and only then is the bet button
-				// re-enabled.
+				// -100 is treated as no bet for this round, and the bet button is re-enabled.
 				if(m_isBat != -100){	//id not null 
 					long gameID = node["game_id"].AsLong;
 					// An existing bet restores the chosen side and locks the controls only if it
@@ -113,6 +116,8 @@ public class PlayManager : MonoBehaviour
 						SetBattingMoney(node["batting_money"].AsInt);
 						OddEven = node["batting_result"].AsInt;
 						BattingComplete();
+					}else{
+						m_btnBatting.interactable = true;
 					}
 				}else{
 					//isBat = null
@@ -165,6 +170,7 @@ public class PlayManager : MonoBehaviour
 					PlayLadder ();
 				}else{
 					manager.ErrorPopup(text);
+					Invoke ("Init", 5.0f);
 				}
 			});
 			return true;

@@ -23,11 +23,11 @@ public class Popup_Notice : MonoBehaviour {
     public void OnDontShowClick(bool dontshow)
     {
 
-        // One key per notice index; it stores only the day of the month.
+        // One key per notice index; it stores the date as yyyyMMdd.
         string key = "NoticeSkip" + info.index;
         if (dontshow)
         {
-            PlayerPrefs.SetInt(key, System.DateTime.Today.Day);
+            PlayerPrefs.SetInt(key, int.Parse(System.DateTime.Today.ToString("yyyyMMdd")));
             PlayerPrefs.Save();
         }
         else

@@ -21,7 +21,7 @@ public class PreviousNumberList : MonoBehaviour
                     obj.transform.SetParent(m_container);
                     // SetParent keeps world scale by default, so the scale is reset to one under
                     // the container.
-                    obj.transform.localScale = Vector2.one;
+                    obj.transform.localScale = Vector3.one;
                     obj.GetComponent<Text>().text = json[i]["result_number"];
                 }
                 // Each item is given 100 units of width, e.g. 12 results make the container 1200

@@ -52,9 +52,8 @@ public class UI_GameList : MonoBehaviour
         if(LerpH)
         {
             scroll.horizontalNormalizedPosition = Mathf.Lerp(scroll.horizontalNormalizedPosition,targetH,100*scroll.elasticity*Time.deltaTime);
-            // The lerp ends only on reaching middlePos. For any other target it runs until OnDrag
-            // clears LerpH.
-            if(Mathf.Approximately(scroll.horizontalNormalizedPosition,middlePos))
+            // The lerp ends on reaching its target, or when OnDrag clears LerpH.
+            if(Mathf.Approximately(scroll.horizontalNormalizedPosition,targetH))
             {
                 LerpH = false;
             }

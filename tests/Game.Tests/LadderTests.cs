@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -100,6 +102,19 @@ namespace Game.Tests
                 Assert.Equal(SERVERDATA.Record.list.Count, panel.m_container.childCount);
                 int odd = SERVERDATA.Record.list.Skip(SERVERDATA.Record.list.Count - 20).Count(r => r.isOdd);
                 Assert.Equal((odd * 5 + "%", 100 - odd * 5 + "%"), (Text("Text_FinalOdd"), Text("Text_FinalEven")));
+
+                // A page and a draw that fail show the error and are asked for again.
+                IWebProxy server = HttpClient.DefaultProxy;
+                HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+                Program.Command("scroll Record_Scroll 0 0");
+                Assert.True(Engine.RunUntil(() => Program.Find("Popup1") != null, 5));
+                Assert.True(Engine.RunUntil(() => Text("Text_Timer") == "00:00", 11));
+                Engine.Run(0.5f);
+                HttpClient.DefaultProxy = server;
+                Host.Ok("Popup1", "Network error. Please try again.");
+                Assert.True(Engine.RunUntil(() => Program.Find("Panel_Result") != null, 15));
+                Program.Command("scroll Record_Scroll 0 0");
+                Assert.True(Engine.RunUntil(() => panel.m_container.childCount >= 60, 5));
 
                 Program.Command("Panel_Record ViewExpand");
                 Assert.Equal(1280, (panel.transform as RectTransform).sizeDelta.y);

@@ -67,6 +67,13 @@ namespace Game.Tests
                 Engine.Run(0.5f);
                 Assert.Null(Program.Find("Popup1"));
             }
+            using (new Host("--LotterySeconds", "4", "--StartMoney", "5000"))
+            {
+                EnterLottery();
+                // Each round's end reloads the money.
+                USER.MyInfo.money = 0;
+                Assert.True(Engine.RunUntil(() => USER.MyInfo.money == 5000, 20));
+            }
         }
 
         [Fact]

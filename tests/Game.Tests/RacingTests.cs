@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -72,6 +74,28 @@ namespace Game.Tests
                 Image image = Object.FindObjectOfType<CharacterAnimation>().image;
                 Sprite first = image.sprite;
                 Assert.True(Engine.RunUntil(() => image.sprite != first, 1));
+            }
+            using (new Host("--RaceSeconds", "20"))
+            {
+                Host.Lobby();
+                CFG.isRacingFirstRun = false;
+                IWebProxy server = HttpClient.DefaultProxy;
+                HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+                Program.Command("LobbyManager RacingStart");
+                Assert.True(Engine.RunUntil(() => Program.Find("Popup1") != null, 10));
+                HttpClient.DefaultProxy = server;
+                Host.Ok("Popup1", "Network error. Please try again.");
+
+                // Bets close 30 s before a race ends, so the server refuses this one.
+                Engine.LoadNow("Lobby");
+                WebProtocolManager.Instance.GetMyInfo();
+                RacingPlayManager play = EnterRacing();
+                Program.Command("Animal1 OnClickBatting");
+                Program.Command("Popup2 onOkPressed");
+                Assert.True(Engine.RunUntil(() => Program.Find("Popup1") != null, 5));
+                Host.Ok("Popup1", "RacingBatting Fail");
+                Assert.False(play.m_animals[1].betFinish);
+                Assert.True(play.m_animals[0].m_btnBetting.interactable && play.m_animals[2].m_btnBetting.interactable);
             }
         }
     }

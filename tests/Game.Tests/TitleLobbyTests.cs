@@ -94,7 +94,8 @@ namespace Game.Tests
         {
             using (new Host("--Notices:0", "First notice", "--Notices:1", "Second notice", "--Notices:2", "Third notice"))
             {
-                PlayerPrefs.SetInt("NoticeSkip2", DateTime.Today.Day);
+                int today = int.Parse(DateTime.Today.ToString("yyyyMMdd"));
+                PlayerPrefs.SetInt("NoticeSkip2", today);
                 LobbyManager lobby = Host.Lobby();
                 Assert.Equal(new[] { "Third notice", "First notice" }, lobby.m_popup_list.Select(p => p.GetComponent<Popup_Notice>().noticeText.text));
                 Assert.False(lobby.m_popup_list[1].GetComponent<Popup_Notice>().loadingText.activeSelf);
@@ -102,7 +103,7 @@ namespace Game.Tests
                 Program.Command("Popup_Notice(Clone) OnDontShowClick true");
                 Program.Command("Popup_Notice(Clone) OnClickClose");
                 Engine.Run(0.3f);
-                Assert.Equal(DateTime.Today.Day, PlayerPrefs.GetInt("NoticeSkip1", -1));
+                Assert.Equal(today, PlayerPrefs.GetInt("NoticeSkip1", -1));
                 Assert.Single(Engine.Objects, o => o.name == "Popup_Notice(Clone)");
             }
         }
