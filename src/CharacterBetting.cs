@@ -136,20 +136,18 @@ public class CharacterBetting : MonoBehaviour
             another_animal [i].bettingPause = true;
 
         WebProtocolManager.Instance.RacingBatting ((bool success, string text) => {
+            for (int i = 0; i < another_animal.Length; i++)
+                another_animal [i].bettingPause = false;
+
             if (success)
             {
                 BettingComplete ();
-                for (int i = 0; i < another_animal.Length; i++)
-                    another_animal [i].bettingPause = false;
-
                 WebProtocolManager.Instance.GetMyInfo ();
             }
             else
             {
                 manager.ErrorPopup (text);
                 betFinish = false;
-                for (int i = 0; i < another_animal.Length; i++)
-                    another_animal [i].bettingPause = false;
             }
 
             return;
