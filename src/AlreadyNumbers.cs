@@ -73,7 +73,7 @@ public class AlreadyNumbers : MonoBehaviour {
 	public void Clear(){
 		GameObject go1 = GameObject.Find("SEPlayer");
 		if (go1 != null) {
-			go1.GetComponent<SEPlayer>().play(1);
+			go1.GetComponent<SEPlayer>().play(SEPlayer.BUTTON);
 		}
 		
 		for (int i=0; i<m_lotteryList.Count; i++) {

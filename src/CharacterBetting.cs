@@ -70,7 +70,7 @@ public class CharacterBetting : MonoBehaviour
     {
         GameObject obj = GameObject.Find ("SEPlayer");
         if (obj != null)
-            obj.GetComponent<SEPlayer> ().play (1);
+            obj.GetComponent<SEPlayer> ().play (SEPlayer.BUTTON);
 
         // A typed stake may be off the 100 step, e.g. 99950 + 100 = 100050, which clamps to
         // 100000.
@@ -86,7 +86,7 @@ public class CharacterBetting : MonoBehaviour
     {
         GameObject obj = GameObject.Find ("SEPlayer");
         if (obj != null)
-            obj.GetComponent<SEPlayer> ().play (1);
+            obj.GetComponent<SEPlayer> ().play (SEPlayer.BUTTON);
 
         bettingMoney -= BAT_MONEY_PLUS;
         if (bettingMoney < BAT_MONEY_MIN) {
@@ -123,7 +123,7 @@ public class CharacterBetting : MonoBehaviour
 
         GameObject obj = GameObject.Find ("SEPlayer");
         if (obj != null)
-            obj.GetComponent<SEPlayer> ().play (7);
+            obj.GetComponent<SEPlayer> ().play (SEPlayer.BETTING);
 
         manager.ShowPopup2 (Lang.Instance.getValue ("Betting"), Lang.Instance.getValue ("BetAlert2"), Betting, null);
     }

@@ -61,7 +61,7 @@ public class LadderTimer : MonoBehaviour {
         {
             for (int i = 0; i < 5 && totalSeconds > 0; i++)
             {
-                seplayer.GetComponent<SEPlayer>().play(0);
+                seplayer.GetComponent<SEPlayer>().play(SEPlayer.CLOCK);
                 yield return new WaitForSeconds(1f);
             }
         }

@@ -28,7 +28,7 @@ public class LineGroup : MonoBehaviour
             GameObject seplayer = GameObject.Find("SEPlayer");
             if (seplayer != null)
             {
-                seplayer.GetComponent<SEPlayer>().play(6);
+                seplayer.GetComponent<SEPlayer>().play(SEPlayer.LADDER_SNAP);
             }
             yield return StartCoroutine(m_LineArray[i].Draw());
         }

@@ -108,7 +108,7 @@ public class LobbyManager : MySceneManager
         if (obj != null)
         {
             SEPlayer seObj = obj.GetComponent<SEPlayer>();
-            seObj.play(3);
+            seObj.play(SEPlayer.SLIP);
 
         }
 

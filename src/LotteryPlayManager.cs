@@ -133,7 +133,7 @@ public class LotteryPlayManager : MonoBehaviour
         if (obj != null)
         {
             SEPlayer seObj = obj.GetComponent<SEPlayer>();
-            seObj.play(1);
+            seObj.play(SEPlayer.BUTTON);
         }
         PanelList.SetActive(false);
         PanelBetting.SetActive(true);
@@ -283,7 +283,7 @@ public class LotteryPlayManager : MonoBehaviour
             if (obj != null)
             {
                 SEPlayer seObj = obj.GetComponent<SEPlayer>();
-                seObj.play(14);
+                seObj.play(SEPlayer.RENEW);
             }
         }
     }
@@ -324,8 +324,8 @@ public class LotteryPlayManager : MonoBehaviour
                 }
                 m_already.Clear();
                 m_pad.Clear();
-                // Resets the stake to 100, the same value as NumberPad's minimum.
-                m_pad.BettingMoney = 100;
+                // Resets the stake to NumberPad's minimum.
+                m_pad.BettingMoney = NumberPad.BAT_MONEY_MIN;
                 m_bettingList.Init();
                 GoList();
                 // Refreshes the player's money after the server has taken the stake.

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class NumberPad : MonoBehaviour
 {
-    const int BAT_MONEY_MIN = 100;
+    public const int BAT_MONEY_MIN = 100;
     const int BAT_MONEY_MAX = 10000;
     public GameObject m_imageInput;
     public Text m_textNumber;
@@ -26,7 +26,7 @@ public class NumberPad : MonoBehaviour
     /// <summary>
     /// Stake per pick. The total shown is this value times already.Count.
     /// </summary>
-    public long BettingMoney = 100;
+    public long BettingMoney = BAT_MONEY_MIN;
 
     void Start()
     {

@@ -46,7 +46,7 @@ public class PlayManager : MonoBehaviour
 	/// -1 means no side is chosen yet, and InvalidBatting refuses a bet while it stays -1.
 	/// </summary>
 	private int OddEven = -1; //0. odd , 1. even
-	public int m_batting_money = 500;
+	public int m_batting_money = BAT_MONEY_MIN;
 
 	public bool isPlay;
 	private bool doBatting;
@@ -254,7 +254,7 @@ public class PlayManager : MonoBehaviour
 
 		GameObject go1 = GameObject.Find("SEPlayer");
 		if (go1 != null) {
-			go1.GetComponent<SEPlayer>().play(7);				
+			go1.GetComponent<SEPlayer>().play(SEPlayer.BETTING);				
 		}
 		
 		manager.ShowPopup2 (Lang.Instance.getValue("Betting"), Lang.Instance.getValue("BetAlert2"), new UnityEngine.Events.UnityAction(Batting),null);
@@ -344,7 +344,7 @@ public class PlayManager : MonoBehaviour
 				
 				GameObject go = GameObject.Find("SEPlayer");
 				if (go != null) {
-					go.GetComponent<SEPlayer>().play(8);				
+					go.GetComponent<SEPlayer>().play(SEPlayer.WIN);				
 				}
 
 
@@ -353,7 +353,7 @@ public class PlayManager : MonoBehaviour
 				
 				GameObject go = GameObject.Find("SEPlayer");
 				if (go != null) {
-					go.GetComponent<SEPlayer>().play(9);				
+					go.GetComponent<SEPlayer>().play(SEPlayer.LOSE);				
 				}
 			}
 		}
@@ -401,7 +401,7 @@ public class PlayManager : MonoBehaviour
 
 		GameObject go = GameObject.Find("SEPlayer");
 		if (go != null) {
-			go.GetComponent<SEPlayer>().play(1);				
+			go.GetComponent<SEPlayer>().play(SEPlayer.BUTTON);				
 		}
 
 		// The stake steps by 100 and is clamped at 100000.
@@ -422,7 +422,7 @@ public class PlayManager : MonoBehaviour
 		//audio
 		GameObject go = GameObject.Find("SEPlayer");
 		if (go != null) {
-			go.GetComponent<SEPlayer>().play(1);				
+			go.GetComponent<SEPlayer>().play(SEPlayer.BUTTON);				
 		}
 		
 		
@@ -444,7 +444,7 @@ public class PlayManager : MonoBehaviour
 	{
 		GameObject go = GameObject.Find("SEPlayer");
 		if (go != null) {
-			go.GetComponent<SEPlayer>().play(1);				
+			go.GetComponent<SEPlayer>().play(SEPlayer.BUTTON);				
 		}
 		
 		if (m_batting_money == 0) {

@@ -35,9 +35,9 @@ public class PopupEffScaleAni : PopupEffAni {
 
     public override void On() {
         isReady = false;
-        GameObject SEPlayer = GameObject.Find ("SEPlayer");
-        if(SEPlayer != null)
-            SEPlayer.GetComponent<SEPlayer> ().play (3); // play sound
+        GameObject seplayer = GameObject.Find ("SEPlayer");
+        if(seplayer != null)
+            seplayer.GetComponent<SEPlayer> ().play (SEPlayer.SLIP); // play sound
         
         // Stops the running job so two jobs never write the scale at once.
         if(work != null)

@@ -11,9 +11,9 @@ public class Popup_Notice : MonoBehaviour {
 
     public void OnClickClose()
     {
-        GameObject SEPlayer = GameObject.Find ("SEPlayer");
-        if(SEPlayer != null)
-            SEPlayer.GetComponent<SEPlayer> ().play (1); // play sound
+        GameObject seplayer = GameObject.Find ("SEPlayer");
+        if(seplayer != null)
+            seplayer.GetComponent<SEPlayer> ().play (SEPlayer.BUTTON); // play sound
 
         // Destroyed only after the close animation ends, through the Off callback.
         GetComponent<PopupEffAni> ().Off (() => {

@@ -34,9 +34,9 @@ public class Popup_Notice2 : MonoBehaviour {
 
     public void OnClickClose()
     {
-        GameObject SEPlayer = GameObject.Find ("SEPlayer");
-        if(SEPlayer != null)
-            SEPlayer.GetComponent<SEPlayer> ().play (1); // play sound
+        GameObject seplayer = GameObject.Find ("SEPlayer");
+        if(seplayer != null)
+            seplayer.GetComponent<SEPlayer> ().play (SEPlayer.BUTTON); // play sound
 
         // Nothing destroys this object, so On can show it again.
         GetComponent<PopupEffAni> ().Off (null);

@@ -72,9 +72,9 @@ public class UI_GameList : MonoBehaviour
             LerpH = true;
             if(select != saveSelect)
             {
-                GameObject SEPlayer = GameObject.Find ("SEPlayer");
-                if(SEPlayer != null)
-                    SEPlayer.GetComponent<SEPlayer> ().play (5); // play sound
+                GameObject seplayer = GameObject.Find ("SEPlayer");
+                if(seplayer != null)
+                    seplayer.GetComponent<SEPlayer> ().play (SEPlayer.ICON_SCROLL); // play sound
 
                 m_textTitle.text = screenObjects[select].m_title;
                 // userInfo is indexed like screenObjects.
