@@ -135,7 +135,7 @@ public class CharacterBetting : MonoBehaviour
         for (int i = 0; i < another_animal.Length; i++)
             another_animal [i].bettingPause = true;
 
-        WebProtocolManager.Instance.RacingBatting ((bool success, string text) => {
+        WebProtocolManager.Instance.RacingBatting ((success, text) => {
             for (int i = 0; i < another_animal.Length; i++)
                 another_animal [i].bettingPause = false;
 
@@ -149,8 +149,6 @@ public class CharacterBetting : MonoBehaviour
                 manager.ErrorPopup (text);
                 betFinish = false;
             }
-
-            return;
         }, playmanager.record.result_time, bettingMoney, order);
 
         // Runs right after the request is issued, so the controls hide before any server reply.

@@ -60,9 +60,9 @@ public static class PREF
     /// </summary>
     public static void Init()
     {
-        CFG.isFirstRun = PlayerPrefs.GetInt(IsFirstRun, 0) == 0 ? true : false;
-        CFG.isEnableSFX = PlayerPrefs.GetInt(IsEnableSFX, 1) == 1 ? true : false;
-        CFG.isEnableBGM = PlayerPrefs.GetInt(IsEnableBGM, 1) == 1 ? true : false;
+        CFG.isFirstRun = PlayerPrefs.GetInt(IsFirstRun, 0) == 0;
+        CFG.isEnableSFX = PlayerPrefs.GetInt(IsEnableSFX, 1) == 1;
+        CFG.isEnableBGM = PlayerPrefs.GetInt(IsEnableBGM, 1) == 1;
         CFG.isLadderFirstRun = PlayerPrefs.GetInt(isLadderFirstRun) == 0;
         CFG.isLottoryFirstRun = PlayerPrefs.GetInt(isLottoryFirstRun) == 0;
         CFG.isRacingFirstRun = PlayerPrefs.GetInt(isRacingFirstRun) == 0;

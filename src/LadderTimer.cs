@@ -36,7 +36,7 @@ public class LadderTimer : MonoBehaviour {
         m_TimerText.text = strTimer;
         // The ring fills over the 120 s cycle. The millisecond term smooths the fill between whole
         // seconds; at 60 s left it is about half full.
-        m_timerCircleFill.fillAmount = 1 - ((float)totalSeconds - System.DateTime.Now.Millisecond / 1000f) / SECONDSCYCLE;
+        m_timerCircleFill.fillAmount = 1 - (totalSeconds - System.DateTime.Now.Millisecond / 1000f) / SECONDSCYCLE;
     }
 
     public int RemainSeconds()

@@ -362,8 +362,7 @@ public class Lang
     {
 		string value = string.Empty;
 
-        bool bRet = this.localizing.TryGetValue(key, out value);
-        if (bRet == true)
+        if (this.localizing.TryGetValue(key, out value))
         {
             return value;
 

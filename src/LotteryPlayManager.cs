@@ -219,7 +219,7 @@ public class LotteryPlayManager : MonoBehaviour
             textCurrentValue.text = json["number"];
             gameID = json["game_id"].AsInt;
             // A resultTime of 0 makes the timer show "--:--:--".
-            resultTime = (long)0;
+            resultTime = 0;
             GoList();
             m_btnBetting.interactable = false;
             // Polling repeats every 10 seconds, so this flag limits the cannot-bet popup to once

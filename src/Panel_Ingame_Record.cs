@@ -119,7 +119,7 @@ public class Panel_Ingame_Record : MonoBehaviour {
 		}
 		
 		// Each of the 20 rounds is worth 5%. For example, 11 odd rounds show 55% odd and 45% even.
-		float _oddVal = Mathf.Round (5 * (float)oddCnt);
+		float _oddVal = Mathf.Round (5 * oddCnt);
 		float _evenVal = 100 - _oddVal;
 		
 		text_finalOdd.text = _oddVal + "%" ;

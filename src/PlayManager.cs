@@ -257,7 +257,7 @@ public class PlayManager : MonoBehaviour
 			go1.GetComponent<SEPlayer>().play(SEPlayer.BETTING);				
 		}
 		
-		manager.ShowPopup2 (Lang.Instance.getValue("Betting"), Lang.Instance.getValue("BetAlert2"), new UnityEngine.Events.UnityAction(Batting),null);
+		manager.ShowPopup2 (Lang.Instance.getValue("Betting"), Lang.Instance.getValue("BetAlert2"), Batting,null);
 	}
 
 	public void Batting(){

@@ -17,7 +17,7 @@ public class PreviousNumberList : MonoBehaviour
                 JSONArray json = JSONNode.Parse(text).AsArray;
                 for (int i = 0; i < json.Count; i++)
                 {
-                    var obj = GameObject.Instantiate(listItem) as GameObject;
+                    var obj = GameObject.Instantiate(listItem);
                     obj.transform.SetParent(m_container);
                     // SetParent keeps world scale by default, so the scale is reset to one under
                     // the container.

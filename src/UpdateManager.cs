@@ -77,8 +77,8 @@ public class UpdateManager : MonoBehaviour {
 				}
 				else
 				{
-					string datetime = (string)root["datetime"];
-					string message = (string)root["message"];
+					string datetime = root["datetime"];
+					string message = root["message"];
 					// Status 0 passes to the version check; any other value shows the server
 					// message and stops, leaving isPassInspect false so Retry repeats this check.
 					int status = (int)root["status"].AsLong;
@@ -160,10 +160,10 @@ public class UpdateManager : MonoBehaviour {
 			}
 
 			newVersion =  (int)root["version"].AsLong;
-			updateUrl =  (string)root["url"];
+			updateUrl =  root["url"];
 			
 			index = (int)root["index"].AsLong;
-			uploadDatetime = (string)root["datetime"];
+			uploadDatetime = root["datetime"];
 		}
 		Debug.Log(newVersion + " / " + updateUrl+"////"+uploadDatetime);
 

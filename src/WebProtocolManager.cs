@@ -259,7 +259,7 @@ public class WebProtocolManager : MonoBehaviour
 		Debug.Log("Send  : user_id " + info.user_id);
 
 		string encoding = AesBase64Wrapper.encrypt (node.ToString());
-		byte[] sending = Encoding.UTF8.GetBytes(encoding.ToString());
+		byte[] sending = Encoding.UTF8.GetBytes(encoding);
 		
 		WWW www = new WWW(URL_EDITINFO, sending, text_headers);
 		yield return StartCoroutine( TimeOut(www, true) );
@@ -832,7 +832,7 @@ public class WebProtocolManager : MonoBehaviour
 		
 		JSONNode node = new JSONClass();
 		node["offset"].AsInt = 0;
-		byte[] sending = Encoding.UTF8.GetBytes(node.ToString().Replace("\""+0+"\"", (0).ToString()));//server want int 
+		byte[] sending = Encoding.UTF8.GetBytes(node.ToString().Replace("\"0\"", "0"));//server want int 
 		
 		WWW www = new WWW(URL_GETLOTTERYBEFORENUMBER, sending, text_headers);
 		yield return StartCoroutine( TimeOut(www, true) );
