@@ -71,9 +71,9 @@ public class AlreadyNumbers : MonoBehaviour {
 	}
 
 	public void Clear(){
-		GameObject go1 = GameObject.Find("SEPlayer");
-		if (go1 != null) {
-			go1.GetComponent<SEPlayer>().play(SEPlayer.BUTTON);
+		GameObject go = GameObject.Find("SEPlayer");
+		if (go != null) {
+			go.GetComponent<SEPlayer>().play(SEPlayer.BUTTON);
 		}
 		
 		for (int i=0; i<m_lotteryList.Count; i++) {

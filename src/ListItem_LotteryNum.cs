@@ -16,9 +16,9 @@ public class ListItem_LotteryNum : MonoBehaviour {
 	}
 	
 	public void Delete(){
-		GameObject go1 = GameObject.Find("SEPlayer");
-		if (go1 != null) {
-			go1.GetComponent<SEPlayer>().play(SEPlayer.NUMBER_DELETE);
+		GameObject go = GameObject.Find("SEPlayer");
+		if (go != null) {
+			go.GetComponent<SEPlayer>().play(SEPlayer.NUMBER_DELETE);
 		}
 		
 		// Removing it from AlreadyNumbers first drops it from both lists before the object is

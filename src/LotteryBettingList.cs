@@ -50,7 +50,7 @@ public class LotteryBettingList : MonoBehaviour {
 	}
 	
 	public void Bind(){
-		List<LotteryBettingInfo> m_list = SERVERDATA.LotteryBetting.list;
+		List<LotteryBettingInfo> list = SERVERDATA.LotteryBetting.list;
 		
 		//Clean 
 		for (int i=0; i<m_bettingList.Count; i++) {
@@ -59,13 +59,13 @@ public class LotteryBettingList : MonoBehaviour {
 		m_bettingList.Clear ();
 		
 		// Rows keep the order that SERVERDATA holds.
-		for (int i = 0; i < m_list.Count; i++) {
+		for (int i = 0; i < list.Count; i++) {
 			GameObject go = Instantiate(m_listitem) ;
 			go.transform.SetParent(this.m_container);
 			go.transform.localScale = Vector3.one;
 			
 			Listitem_LotteryBettingFinish item = go.GetComponent<Listitem_LotteryBettingFinish>();
-			item.Bind(m_list[i]);
+			item.Bind(list[i]);
 			m_bettingList.Add (item);
 		}
 		Resize ();

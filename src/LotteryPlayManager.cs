@@ -239,11 +239,11 @@ public class LotteryPlayManager : MonoBehaviour
 
             // value needs at least 4 characters. Its fourth-from-last character is highlighted,
             // e.g. "1234567" becomes "123", a red "4", then "567".
-            string num1 = value.Substring(0, value.Length - 4);
-            string num5 = value.Substring(value.Length - 4, 1);
-            string num8b = value.Substring(value.Length - 3, 3);
+            string valueHead = value.Substring(0, value.Length - 4);
+            string valueMark = value.Substring(value.Length - 4, 1);
+            string valueTail = value.Substring(value.Length - 3, 3);
             textSetindex.text = set + "<size=40><color=#FF1212>" + setLastIndex + "</color></size>";
-            textValue.text = num1 + "<size=40><color=#FF1212>" + num5 + "</color></size>" + num8b;
+            textValue.text = valueHead + "<size=40><color=#FF1212>" + valueMark + "</color></size>" + valueTail;
             textStatus.text = json["status"];
             textCurrentValue.text = json["number"];
             gameID = json["game_id"].AsInt;

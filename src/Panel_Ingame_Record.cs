@@ -52,7 +52,7 @@ public class Panel_Ingame_Record : MonoBehaviour {
 	}
 
 	public void Bind(){
-		List<RecordInfo> m_list = SERVERDATA.Record.list;
+		List<RecordInfo> list = SERVERDATA.Record.list;
 		
 		//Clean 
 		for (int i=0; i<m_recordList.Count; i++) {
@@ -62,13 +62,13 @@ public class Panel_Ingame_Record : MonoBehaviour {
 		
 		// SERVERDATA keeps records oldest first, so walking it backwards puts the newest row at
 		// the top of the container.
-		for (int i = m_list.Count - 1; i >= 0; i--) {
+		for (int i = list.Count - 1; i >= 0; i--) {
 			GameObject go = Instantiate(ListItem_record) ;
 			go.transform.SetParent(this.m_container);
 			go.transform.localScale = Vector3.one;
 			
 			ListItem_Record item = go.GetComponent<ListItem_Record>();
-			item.Bind(m_list[i]);
+			item.Bind(list[i]);
 			m_recordList.Add (item);
 		}
 		Resize ();
@@ -106,24 +106,24 @@ public class Panel_Ingame_Record : MonoBehaviour {
 	}
 	
 	private void SetFinal(){
-		List<RecordInfo> m_list = SERVERDATA.Record.list;
+		List<RecordInfo> list = SERVERDATA.Record.list;
 
 		// With fewer than 20 rounds the percentage texts are left unchanged.
-		if (m_list.Count < AVERAGE_COUNT) {
+		if (list.Count < AVERAGE_COUNT) {
 			return;
 		}
 		
 		int oddCnt = 0;
-		for (int i=m_list.Count-AVERAGE_COUNT; i<m_list.Count; i++) {
-			if(m_list[i].isOdd) oddCnt++;
+		for (int i=list.Count-AVERAGE_COUNT; i<list.Count; i++) {
+			if(list[i].isOdd) oddCnt++;
 		}
 		
 		// Each of the 20 rounds is worth 5%. For example, 11 odd rounds show 55% odd and 45% even.
-		float _oddVal = Mathf.Round (5 * oddCnt);
-		float _evenVal = 100 - _oddVal;
+		float oddVal = Mathf.Round (5 * oddCnt);
+		float evenVal = 100 - oddVal;
 		
-		text_finalOdd.text = _oddVal + "%" ;
-		text_finalEven.text = _evenVal + "%" ;
+		text_finalOdd.text = oddVal + "%" ;
+		text_finalEven.text = evenVal + "%" ;
 
 	}
 

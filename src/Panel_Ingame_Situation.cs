@@ -24,8 +24,8 @@ public class Panel_Ingame_Situation : MonoBehaviour {
 		m_sliderEven.value = 1 - s_bat_oddAnim;
 	}
 	
-	private void BattingSituationUpdate(float m_oddBat){
-		s_bat_odd = m_oddBat;		
+	private void BattingSituationUpdate(float oddBat){
+		s_bat_odd = oddBat;		
 		// Stopping the running tween first makes the new one start from wherever the sliders are
 		// now.
 		if (situationCorutine != null)

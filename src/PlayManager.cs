@@ -106,9 +106,9 @@ public class PlayManager : MonoBehaviour
 		WebProtocolManager.Instance.BattingInfo ((success, text) => {
 			if(success){
 				SimpleJSON.JSONNode node = SimpleJSON.JSON.Parse(text);
-				int m_isBat = node["id"].AsInt;
+				int isBat = node["id"].AsInt;
 				// -100 is treated as no bet for this round, and the bet button is re-enabled.
-				if(m_isBat != -100){	//id not null 
+				if(isBat != -100){	//id not null 
 					long gameID = node["game_id"].AsLong;
 					// An existing bet restores the chosen side and locks the controls only if it
 					// belongs to the round on screen.
@@ -252,9 +252,9 @@ public class PlayManager : MonoBehaviour
 		if (InvalidBatting ())
 			return;
 
-		GameObject go1 = GameObject.Find("SEPlayer");
-		if (go1 != null) {
-			go1.GetComponent<SEPlayer>().play(SEPlayer.BETTING);				
+		GameObject go = GameObject.Find("SEPlayer");
+		if (go != null) {
+			go.GetComponent<SEPlayer>().play(SEPlayer.BETTING);				
 		}
 		
 		manager.ShowPopup2 (Lang.Instance.getValue("Betting"), Lang.Instance.getValue("BetAlert2"), Batting,null);

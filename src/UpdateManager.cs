@@ -66,10 +66,10 @@ public class UpdateManager : MonoBehaviour {
 			}
 			else
 			{
-				string bytes = Encoding.UTF8.GetString(req.bytes);
-				JSONNode root = JSON.Parse(bytes);
+				string text = Encoding.UTF8.GetString(req.bytes);
+				JSONNode root = JSON.Parse(text);
 				
-				Debug.Log("점검 정보 : " + bytes);
+				Debug.Log("점검 정보 : " + text);
 
 				if(root==null)
 				{
@@ -144,15 +144,15 @@ public class UpdateManager : MonoBehaviour {
 		}
 		else
 		{
-			string bytes = Encoding.UTF8.GetString(req.bytes);
+			string text = Encoding.UTF8.GetString(req.bytes);
 
-			if(string.IsNullOrEmpty(bytes))
+			if(string.IsNullOrEmpty(text))
 			{
 				OnVersionCheckError();
 				yield break;
 			}
-			JSONNode root = JSON.Parse(bytes);
-			Debug.Log("버전 정보 해석 : " + bytes);
+			JSONNode root = JSON.Parse(text);
+			Debug.Log("버전 정보 해석 : " + text);
 			if(root==null)
 			{
 				OnVersionCheckError();
