@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CustomDataType;
 using SimpleJSON;
 using System;
 
